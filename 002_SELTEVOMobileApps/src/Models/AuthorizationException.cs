@@ -1,0 +1,14 @@
+using System;
+
+namespace SELTEVO.MobileApps.Models
+{
+    /// <summary>
+    /// Thrown to signal an authorization failure; carries no message or inner exception.
+    /// </summary>
+    public class AuthorizationException : Exception
+    {
+        public AuthorizationException()
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using SELTEVO.MobileApps.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SELTEVO.MobileApps.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AppealsView : ContentPage
+    {
+        public AppealsView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Swiping runs the same back-button handling as the hardware back button.
+        /// </summary>
+        public void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e) => base.SendBackButtonPressed();
+    }
+}

@@ -1,0 +1,17 @@
+using SELTEVO.MobileApps.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SELTEVO.MobileApps.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PaymentEmailing : ExtendedContentPage
+    {
+        public PaymentEmailing()
+        {
+            // Builds the XAML tree; bindings resolve against a BindingContext this constructor
+            // never assigns.
+            InitializeComponent();
+        }
+    }
+}

@@ -344,7 +344,9 @@ namespace ApiClasses.Piramida
             };
         public async Task<int?> UpdateMeterpointReadings(CancellationToken cancellationToken, int meterPointId, DateTime valuesDt, CurrentReading[] currentReadings, File[] files)
         {
-            return null;
+            var url = "meterpointreadings/update/";
+            var reqest = new SendMeterpointReadingsReqest { valuesDt = valuesDt, meterPointId = meterPointId, currentReadings = currentReadings };
+            return await Authorized(cancellationToken, CreateMultipartFormDataRequest<int?>(cancellationToken, url, reqest, files));
         }
     }
     //Addition classes

@@ -1,6 +1,6 @@
 using System;
 
-namespace SELTEVO.MobileApps.Models
+namespace SELTEVO.ApiClasses
 {
     /// <summary>
     /// Thrown to signal a missing bearer authorization; carries no message.

@@ -1,6 +1,6 @@
 using System;
 
-namespace SELTEVO.MobileApps.Models
+namespace SELTEVO.ApiClasses
 {
     /// <summary>
     /// Thrown to signal an authorization failure; carries no message or inner exception.

@@ -1,0 +1,7 @@
+namespace SELTEVO.ApiClasses
+{
+    public interface IPiramidaAbonentsLkOptions
+    {
+        string LocalBaseUrl { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace SELTEVO.ApiClasses
+{
+    public enum ResponseContentTypes
+    {
+        Json,
+        /// <summary>
+        /// Raw bytes, returned as byte[].
+        /// </summary>
+        Octet
+    }
+}

@@ -1,0 +1,6 @@
+namespace ApiClasses.Rest
+{
+    public interface IRequestMiddleware
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace ApiClasses.Rest
+{
+    public enum RestClientContentType
+    {
+        None,
+        Json,
+        Xml,
+        TextHtml,
+        MultipartFormData,
+        WWWFormUrlencoded
+    }
+}

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using SELTEVO.MobileApps.Services;
 using SELTEVO.MobileApps.Models;
 using Microsoft.Extensions.DependencyInjection;

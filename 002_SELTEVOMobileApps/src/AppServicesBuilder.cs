@@ -37,7 +37,8 @@ namespace SELTEVO.MobileApps
             // Api is a singleton, so the token it caches is shared by every consumer.
             serviceCollection.AddSingleton<Api>();
             serviceCollection.AddSingleton<AccountService>();
-            serviceCollection.AddSingleton<PushNotificationsViewModel>();
+            // A new list for each opening of the notifications page, which starts from the newest.
+            serviceCollection.AddTransient<PushNotificationsViewModel>();
             serviceCollection.AddSingleton<PushNotificationsHubFuctory>();
             serviceCollection.AddSingleton<PushNotificationsHub>();
             serviceCollection.AddSingleton<LoginService>();
@@ -50,6 +51,7 @@ namespace SELTEVO.MobileApps
         public void UseNotifications(INotificationManager notificationManager)
         {
             serviceCollection.AddSingleton(notificationManager);
+            serviceCollection.AddSingleton(notificationManager.GetType(), notificationManager);
         }
 
         public void UseNatinveFunctions(NatinveFunctions natinveFunctions)

@@ -1,5 +1,4 @@
 using SELTEVO.MobileApps;
-using SELTEVO.MobileApps.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -100,6 +99,11 @@ namespace SELTEVO.MobileApps
             // A scaleFactor of zero throws DivideByZeroException; a null value stays null.
             return (float?)(value / (decimal)scaleSetting.scaleFactor);
         }
+        /// <summary>
+        /// Scales a value for a table cell; strings and dates are kept as they are.
+        /// </summary>
+        public static object ToScale(this object value, ScaleSetting scaleSetting) =>
+            value is string || value is DateTime ? value : value.ToScale(scaleSetting, true);
         public static string ToScale(this object value, ScaleSetting scaleSetting, bool toScale)
         {
             if (value == null) return null;

@@ -1,4 +1,5 @@
 using System;
+using SELTEVO.MobileApps.Services;
 
 namespace SELTEVO.MobileApps
 {

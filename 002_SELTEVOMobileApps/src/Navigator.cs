@@ -149,6 +149,10 @@ namespace SELTEVO.MobileApps
                         var reloginViewModel = new ReloginViewModel(userSettings, loginService);
                         await reloginViewModel.Load();
                         break;
+                    case LoginStates.BeginRecoverry:
+                        RecoverryPasswordTokenInputPage();
+                        Application.Current.MainPage.BindingContext = loginPageViewModel.RecoverryPasswordTokenInputViewModel;
+                        break;
 
                     default:
                         throw new NotImplementedException();

@@ -1,4 +1,5 @@
 using SELTEVO.MobileApps.Models;
+using SELTEVO.MobileApps.ViewModels.IntelligentSystem;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -48,5 +49,7 @@ namespace SELTEVO.MobileApps.ViewModels
         public int ColumnsCount => Rows?.FirstOrDefault()?.Columns?.Count ?? 0;
 
         public int RowsCount => Rows?.Count ?? 0;
+
+        public List<ItemsGroup> Groups => new List<ItemsGroup>();
     }
 }

@@ -38,7 +38,7 @@ namespace SELTEVO.MobileApps.ViewModels
             cancel = new Command(async () =>
             {
                 Navigator.NeedLockScreeen = true;
-                await Navigator.PopModalAsync(removeBlure: true);
+                await Navigator.PopModalAsync();
             });
         }
 

@@ -87,7 +87,7 @@ namespace SELTEVO.MobileApps.ViewModels
         private async Task GoToSetPinCodePage()
         {
             await pinCodeStorage.Clear();
-            await Navigator.PopModalAsync(removeBlure: false);
+            await Navigator.PopModalAsync();
             await Navigator.GotoSetPinCodePage(loginService, userSettings, pinCodeStorage);
         }
 

@@ -185,7 +185,7 @@ namespace SELTEVO.MobileApps.ViewModels
 				// the last word of FinName and the month the first, for example "Март 2024" gives
 				// year "2024", month "Март".
 				Items = FinYear<PaymentReceiptViewModel>.ParseByYears<PaymentReceiptViewModelFinYear>(paymentReceiptHistory.OrderByDescending((d)=> d.FinId).Select(d => new PaymentReceiptViewModel(
-					paymentHistoryWeb: true, 
+					isHistory: true, 
 				api,
 				d,
 				"История начислений")),

@@ -42,9 +42,11 @@ namespace SELTEVO.MobileApps.ViewModels
                 await GlobalLoadingAction(new CancellationTokenSource(), async (token) =>
                 {
                     var result = await api.RecoveryPasswordTokenReqest(token, Email);
-                    // The email is saved only after the request returns, so the token input page
-                    // can prefill it.
+                    // The email and the account are saved only after the request returns, so the
+                    // token input page can prefill them; it opens again on the next start.
                     userSettings.Email.Set(Email);
+                    userSettings.OccId.Set(OccId);
+                    userSettings.BeginRecoverry.Set(true);
                     return result;
                 }, async (response) =>
                 {
@@ -52,9 +54,8 @@ namespace SELTEVO.MobileApps.ViewModels
                     { 
                         Models.MessagePageButton.Ok(async () => 
                         {
-                            // Whatever the response, the OK button returns to the default login
-                            // page.
-                            Navigator.LoginPage(Models.LoginStates.DefaultLoginPage);
+                            // Whatever the response, the OK button opens the token input page.
+                            Navigator.LoginPage(Models.LoginStates.BeginRecoverry);
                         })
                     });
                 });

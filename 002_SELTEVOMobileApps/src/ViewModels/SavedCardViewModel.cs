@@ -26,5 +26,22 @@ namespace SELTEVO.MobileApps.ViewModels
         /// Builds a new wrapper on every read.
         /// </summary>
         public static SavedCardViewModel Default => new SavedCardViewModel(SavedCard.Default);
+
+        public SavedCard model => cardData;
+
+        public string CardPanAnonym
+        {
+            get { return model.CardPanAnonym; }
+        }
+
+        public string Pan
+        {
+            get { 
+                var pan = CardPanAnonym;
+                // Keeps the last four characters, e.g. "4276********1234" gives "1234"; throws
+                // when the string is shorter than four.
+                return pan.Substring(pan.Length-4);
+            }
+        }
     }
 }

@@ -89,7 +89,7 @@ namespace SELTEVO.MobileApps.ViewModels
 
             // Payment is only possible when something is selected and the item has a real payment
             // system; otherwise every dependent property is reset.
-            CeanPay = isSelectAny && sourse.PaidPlatformDetals != null && sourse.PaidPlatformDetals.Type != PaidPlatformType.None;
+            CeanPay = isSelectAny && sourse.PaidPlatformDetals != null && sourse.PaidPlatformDetals.Type != PaidPlatforms.None;
 
             if (CeanPay)
             {
@@ -302,7 +302,7 @@ namespace SELTEVO.MobileApps.ViewModels
             {
                 // Top-level items without a payment system are dropped, but nested children are
                 // kept as they are. The index flag is true for every item except the first.
-                detalsViewModels = model.Detals.Where(d => d.PaidPlatform != null && d.PaidPlatform.Type != PaidPlatformType.None)
+                detalsViewModels = model.Detals.Where(d => d.PaidPlatform != null && d.PaidPlatform.Type != PaidPlatforms.None)
                     .Select((d, i) => new SelectPaymentReceiptDetalsViewModel(d, finName, OnSelectDatals, (i > 0))).ToArray();
             }
             else

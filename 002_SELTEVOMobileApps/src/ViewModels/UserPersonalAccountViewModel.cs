@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using SELTEVO.MobileApps.Extensions;
 using SELTEVO.MobileApps.Components;
 using System.Collections.ObjectModel;
 using SELTEVO.ApiClasses;

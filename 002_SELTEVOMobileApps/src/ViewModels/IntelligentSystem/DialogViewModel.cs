@@ -1,8 +1,6 @@
 using ApiClasses.Piramida;
 using SELTEVO.ApiClasses;
-using SELTEVO.MobileApps.Helpers;
 using SELTEVO.MobileApps.Models;
-using SELTEVO.MobileApps.Views.IntelligentSystemPages;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,9 +1,7 @@
 using ApiClasses.Piramida;
 using SELTEVO.ApiClasses;
-using SELTEVO.MobileApps.Helpers;
 using SELTEVO.MobileApps.Models;
 using SELTEVO.MobileApps.Services;
-using SELTEVO.MobileApps.Views.IntelligentSystemPages;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using ApiClasses.Piramida;
-using SELTEVO.MobileApps.Helpers;
 using SELTEVO.MobileApps.Models;
 using SELTEVO.MobileApps.Services;
 using System;

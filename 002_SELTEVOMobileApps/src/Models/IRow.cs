@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace SELTEVO.MobileApps.Models
+{
+    public interface IRow
+    {
+        List<object> Columns { get; }
+    }
+}

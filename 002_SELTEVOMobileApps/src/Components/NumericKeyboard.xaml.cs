@@ -60,6 +60,7 @@ namespace SELTEVO.MobileApps.Components
                                 returnType: typeof(string),
                                 declaringType: typeof(NumericKeyboard),
                                 defaultValue: "",
+                                defaultBindingMode: BindingMode.TwoWay,
                                 propertyChanged: (obj, oldValue, newValue) =>
                                 {
                                     var that = (NumericKeyboard)obj;

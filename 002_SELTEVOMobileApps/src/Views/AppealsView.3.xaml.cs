@@ -8,14 +8,8 @@ using SELTEVO.MobileApps.Components;
 
 namespace SELTEVO.MobileApps.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppealsView : ContentPage
     {
-        public AppealsView()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateFileTemplate()
         {
             // The factory runs once per row, giving each attached file its own button and
@@ -35,10 +29,10 @@ namespace SELTEVO.MobileApps.Views
                             Effects =
                             {
                                 new TintImage {
-                                    // The tint is read from the page's Resources when each row is
-                                    // built, so a missing "Danger" key fails at row creation, not
-                                    // at page load.
-                                    TintColor = (Color)this.Resources["Danger"]
+                                    // The tint is read from the application Resources when each
+                                    // row is built, so a missing "Danger" key fails at row
+                                    // creation, not at page load.
+                                    TintColor = (Color)Application.Current.Resources["Danger"]
                                 }
                             }
                         }
@@ -55,6 +49,8 @@ namespace SELTEVO.MobileApps.Views
                     Source = new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor,typeof(Grid)),
                     Path = "BindingContext" });
 
+                var nameLabel = new Label { VerticalTextAlignment = TextAlignment.Center };
+                nameLabel.SetBinding(Label.TextProperty, "Name");
                 // Column 0 is fixed at 40 for the button; column 1 takes the remaining width for
                 // the file name.
                 var result = new Grid()
@@ -67,10 +63,7 @@ namespace SELTEVO.MobileApps.Views
                     Children =
                 {
                     deleteButton,
-                    { new Label { VerticalTextAlignment = TextAlignment.Center }
-                        .Bind<Label, AttachedFile, string>(Label.TextProperty, path: "Name",
-                            getter: source => (source is AttachedFile file)?(file.Name, true):(null,false),
-                            setter: (source,value) =>{}, notifiers: source => (source, "Name")), 1, 0 }
+                    { nameLabel, 1, 0 }
                 }
                 };
                 return result;

@@ -10,6 +10,7 @@ namespace SELTEVO.MobileApps.Views
         public AppealsView()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(accountsList, new DataTemplate(CreateAccountButton));
         }
 
         /// <summary>

@@ -5,14 +5,11 @@ namespace SELTEVO.MobileApps.Views
 	using Components;
 	using Models;
 	using Services;
-	using Services.API.Requests;
-	using Xamarin.CommunityToolkit.UI.Views;
 	using Xamarin.Essentials;
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 	using ViewModels;
 
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PaymentEmailing : ExtendedContentPage
 	{
 		private const string ConfirmationRequiredText = "Для изменения адреса электронной почты для электронной рассылки платежных документов необходимо подтверждение указываемого адреса электронной почты";
@@ -186,7 +183,7 @@ namespace SELTEVO.MobileApps.Views
 
 			var accountsLayout = new StackLayout();
 			accountsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("AccountsPaymentEmailing"));
-			BindableLayout.SetItemTemplate(accountsLayout, new DataTemplate(LoadAccountPaymentEmailingTemplate));
+			BindableLayout.SetItemTemplate(accountsLayout, new DataTemplate(() => new AccountPaymentEmailingView()));
 
 			accountsState.ViewContent = accountsLayout;
 			cardList.Children.Add(accountsState);

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 
 namespace SELTEVO.MobileApps.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentWebHistoryView : ExtendedContentPage
     {
         /// <summary>

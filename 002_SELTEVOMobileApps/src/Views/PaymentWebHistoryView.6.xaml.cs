@@ -3,24 +3,15 @@ using ApiClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
-using Xamarin.CommunityToolkit.UI.Views;
-using SELTEVO.MobileApps.Extensions;
 using SELTEVO.MobileApps.Components;
 using SELTEVO.MobileApps.ViewModels;
-using SELTEVO.MobileApps.Infrastructure;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.CompilerServices;
 
 namespace SELTEVO.MobileApps.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PaymentWebHistoryView : ExtendedContentPage
 	{
-		public PaymentWebHistoryView()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Looks in the page's own resources first, then falls back to the application resources;
 		/// the fallback indexer throws if the key is in neither.

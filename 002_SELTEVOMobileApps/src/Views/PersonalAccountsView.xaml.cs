@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SELTEVO.MobileApps.Abstractions;
 using SELTEVO.MobileApps.Services;
 
 namespace SELTEVO.MobileApps.Views

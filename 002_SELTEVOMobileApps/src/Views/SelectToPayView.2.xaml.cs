@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SELTEVO.MobileApps.Components;
-using SELTEVO.MobileApps.Exceptions;
 using SELTEVO.MobileApps.Models;
 using SELTEVO.MobileApps.ViewModels;
 using Xamarin.Forms;
@@ -28,7 +27,7 @@ namespace SELTEVO.MobileApps.Views
 
             var linkStackLayoutStyle = new Style(typeof(StackLayout));
             linkStackLayoutStyle.Setters.Add(new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal });
-            linkStackLayoutStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(2) });
+            linkStackLayoutStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(2) });
             linkStackLayoutStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent });
             Resources.Add("CustomButtonAsLinkStackLayout", linkStackLayoutStyle);
 

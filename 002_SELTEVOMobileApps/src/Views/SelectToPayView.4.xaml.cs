@@ -1,5 +1,4 @@
 using SELTEVO.MobileApps.Components;
-using SELTEVO.MobileApps.Data;
 using SELTEVO.MobileApps.ViewModels;
 
 using Xamarin.Essentials;
@@ -8,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SELTEVO.MobileApps.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SelectToPayView : ExtendedContentPage
     {
-        public SelectToPayView()
-        {
-            this.InitializeComponent();
-        }
-
         /// <summary>
         /// Page resources take precedence; otherwise the key must exist in the application
         /// resources, or the indexer throws.
@@ -98,5 +91,9 @@ namespace SELTEVO.MobileApps.Views
                 return frame;
             });
         }
+
+        private object CreateDetailView() => new PaymentReceiptDetalsView();
+
+        private object CreateMeteringDeviceView() => CreateDeviceValueTemplate().CreateContent();
     }
 }

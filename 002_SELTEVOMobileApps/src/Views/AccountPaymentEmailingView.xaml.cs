@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace SELTEVO.MobileApps.Views {
+    public partial class AccountPaymentEmailingView : ContentView {
+        public AccountPaymentEmailingView() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace SELTEVO.MobileApps.Views
+{
+    public partial class PaymentWebHistoryCardView : ExtendedContentPage
+    {
+        public PaymentWebHistoryCardView()
+        {
+            InitializeComponent();
+        }
+    }
+}

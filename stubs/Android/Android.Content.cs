@@ -19,10 +19,13 @@ namespace Android.Content
         static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
         static readonly Resources resources = new Resources();
         static readonly PackageManager packageManager = new PackageManager();
+        static readonly ContentResolver contentResolver = new ContentResolver();
 
         public virtual Resources Resources => resources;
 
         public virtual PackageManager PackageManager => packageManager;
+
+        public virtual ContentResolver ContentResolver => contentResolver;
 
         public virtual string PackageName => GetType().Namespace?.ToLowerInvariant();
 
@@ -57,6 +60,10 @@ namespace Android.Content
     }
 
     public class ContextWrapper : Context
+    {
+    }
+
+    public class ContentResolver : Java.Lang.Object
     {
     }
 

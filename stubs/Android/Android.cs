@@ -1,6 +1,9 @@
-// Stand-in for Android's Android (Manifest), Android.OS, Android.Runtime, Android.Views and
-// Android.Graphics namespaces, for running the app without Android.
+// Stand-in for Android's Android (Manifest), Android.OS, Android.Provider, Android.Runtime, Android.Views
+// and Android.Graphics namespaces, for running the app without Android.
 using System;
+using System.Security.Cryptography;
+using System.Text;
+using Android.Content;
 
 namespace Android
 {
@@ -39,6 +42,23 @@ namespace Android.OS
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.S;
+        }
+    }
+}
+
+namespace Android.Provider
+{
+    public static class Settings
+    {
+        public static class Secure
+        {
+            public const string AndroidId = "android_id";
+
+            // The phone's Android id: 16 hex digits that stay the same for this machine and user.
+            static readonly string androidId = Convert.ToHexString(
+                SHA256.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName)), 0, 8).ToLowerInvariant();
+
+            public static string GetString(ContentResolver resolver, string name) => name == AndroidId ? androidId : null;
         }
     }
 }

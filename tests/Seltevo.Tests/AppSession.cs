@@ -1,0 +1,42 @@
+using AndroidHost;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Seltevo.Tests;
+
+/// <summary>
+/// The app on a phone with a fresh device folder, started through MainActivity as AndroidHost starts
+/// it. Forms state is global, so these tests run one at a time, on the thread that started the app.
+/// </summary>
+sealed class AppSession : IDisposable
+{
+    readonly string device = Directory.CreateTempSubdirectory("seltevo-device").FullName;
+
+    /// <param name="apiUrl">The server's address; by default a loopback port nothing listens on.</param>
+    public AppSession(string apiUrl = "http://127.0.0.1:9/")
+    {
+        Environment.SetEnvironmentVariable("SELTEVO_DEVICE_DIR", device);
+        Environment.SetEnvironmentVariable("SELTEVO_API_URL", apiUrl);
+        Phone.Start();
+    }
+
+    public string Show() => Phone.Show();
+
+    public string TapText(string text) => Headless.TapText(text);
+
+    public string TypeInto(string hintOrCaption, string text) => Headless.TypeInto(hintOrCaption, text);
+
+    /// <summary>A command of AndroidHost: "screen off", "job 1", "finger ok", ...</summary>
+    public string Do(string command) => Phone.Do(command);
+
+    public void Dispose()
+    {
+        Phone.Stop();
+        Directory.Delete(device, true);
+    }
+}
+
+[CollectionDefinition(nameof(AppSession), DisableParallelization = true)]
+public class AppSessionCollection
+{
+}

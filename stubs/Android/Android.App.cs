@@ -129,7 +129,11 @@ namespace Android.App
 
         public void PerformStop() => OnStop();
 
-        public void PerformDestroy() => OnDestroy();
+        public void PerformDestroy()
+        {
+            OnDestroy();
+            DropReceivers();
+        }
 
         public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
 

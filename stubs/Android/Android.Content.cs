@@ -1,6 +1,6 @@
 // Stand-in for Android's Android.Content, Android.Content.PM and Android.Content.Res namespaces, for
 // running the app without Android. Broadcast receivers are kept for the whole process, as the system
-// keeps them; SendBroadcast hands an intent to every receiver whose filter has its action.
+// keeps them, until the context that registered them is destroyed; SendBroadcast hands an intent to every receiver whose filter has its action.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +16,7 @@ namespace Android.Content
         public const string KeyguardService = "keyguard";
         public const string JobSchedulerService = "jobscheduler";
 
-        static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
+        static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Owner)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
         static readonly Resources resources = new Resources();
         static readonly PackageManager packageManager = new PackageManager();
         static readonly ContentResolver contentResolver = new ContentResolver();
@@ -45,8 +45,17 @@ namespace Android.Content
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
             lock (receivers)
-                receivers.Add((receiver, filter));
+                receivers.Add((receiver, filter, this));
             return null;
+        }
+
+        /// <summary>
+        /// A destroyed activity's receivers go, as Android unregisters a leaked receiver.
+        /// </summary>
+        internal void DropReceivers()
+        {
+            lock (receivers)
+                receivers.RemoveAll(r => r.Owner == this);
         }
 
         public virtual void SendBroadcast(Intent intent)

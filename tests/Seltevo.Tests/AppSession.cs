@@ -1,4 +1,5 @@
 using AndroidHost;
+using Seltevo.Server;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -6,17 +7,20 @@ namespace Seltevo.Tests;
 
 /// <summary>
 /// The app on a phone with a fresh device folder, started through MainActivity as AndroidHost starts
-/// it. Forms state is global, so these tests run one at a time, on the thread that started the app.
+/// it, against the stand-in server started here (or a loopback port nothing listens on). Forms state
+/// is global, so these tests run one at a time, on the thread that started the app.
 /// </summary>
 sealed class AppSession : IDisposable
 {
     readonly string device = Directory.CreateTempSubdirectory("seltevo-device").FullName;
 
-    /// <param name="apiUrl">The server's address; by default a loopback port nothing listens on.</param>
-    public AppSession(string apiUrl = "http://127.0.0.1:9/")
+    public Running Server { get; }
+
+    public AppSession(bool server = true)
     {
+        Server = server ? StubServer.Start() : null;
         Environment.SetEnvironmentVariable("SELTEVO_DEVICE_DIR", device);
-        Environment.SetEnvironmentVariable("SELTEVO_API_URL", apiUrl);
+        Environment.SetEnvironmentVariable("SELTEVO_API_URL", Server?.BaseUrl ?? "http://127.0.0.1:9/");
         Phone.Start();
     }
 
@@ -29,9 +33,17 @@ sealed class AppSession : IDisposable
     /// <summary>A command of AndroidHost: "screen off", "job 1", "finger ok", ...</summary>
     public string Do(string command) => Phone.Do(command);
 
+    /// <summary>The app closed and started again on the same phone.</summary>
+    public string Restart()
+    {
+        Phone.Stop();
+        return Phone.Start();
+    }
+
     public void Dispose()
     {
         Phone.Stop();
+        Server?.Stop();
         Directory.Delete(device, true);
     }
 }

@@ -8,7 +8,7 @@ public class StartTests
     [Fact]
     public void WithoutPinTheStartPageLeadsToTheLoginPage()
     {
-        using var app = new AppSession();
+        using var app = new AppSession(server: false);
         var screen = app.Show();
         Assert.Contains("=== LoginView", screen);
         Assert.Contains("Entry \"\" (электронная почта)", screen);

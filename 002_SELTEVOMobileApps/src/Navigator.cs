@@ -42,7 +42,7 @@ namespace SELTEVO.MobileApps
         {
             // The flag is cleared before the PIN page is pushed, so a second call during unlock
             // shows no second lock page. The success callback sets it again before closing the
-            // modal, which re-arms the lock.
+            // lock page and any message still over it, which re-arms the lock.
             if (NeedLockScreeen)
             {
                 NeedLockScreeen = false;
@@ -51,7 +51,8 @@ namespace SELTEVO.MobileApps
                     async () =>
                     {
                         NeedLockScreeen = true;
-                        await PopModalAsync();
+                        while (Application.Current.MainPage.Navigation.ModalStack.Contains(page))
+                            await PopModalAsync();
                     });
                 await ModalPage(page, false);
             }

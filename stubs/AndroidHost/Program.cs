@@ -37,6 +37,8 @@ namespace AndroidHost
         {
             // Android gives an app its own files folder as LocalApplicationData (its database lives there).
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", FileSystem.AppDataDirectory);
+            // A new Application is a new process: the app's static flags start afresh.
+            SELTEVO.MobileApps.App.WasEntered = SELTEVO.MobileApps.App.EnterError = SELTEVO.MobileApps.Navigator.NeedLockScreeen = false;
             var types = Assembly.Load("SELTEVO.MobileApps.Droid").GetTypes();
             var application = (Application)Activator.CreateInstance(types.Single(t => t.IsDefined(typeof(ApplicationAttribute))),
                 IntPtr.Zero, JniHandleOwnership.DoNotTransfer);

@@ -68,8 +68,8 @@ namespace Seltevo.Server
                     return;
                 stopped = true;
             }
-            app.StopAsync().GetAwaiter().GetResult();
-            app.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            // Off the caller's context: a UI thread whose loop no longer runs would never go on.
+            Task.Run(async () => { await app.StopAsync(); await app.DisposeAsync(); }).GetAwaiter().GetResult();
         }
         public void Dispose() => Stop();
     }

@@ -120,8 +120,10 @@ namespace Seltevo.Server
             Anon("GET", "api/v1/recoveryPasswordToken", c =>
             {
                 var u = s.UserByEmail(c.Q("email")) ?? throw new Refusal("Пользователь с таким e-mail не найден.");
-                u.RecoveryToken = Store.NewToken()[..8];
+                // Digits only: the app's token field has a numeric keyboard. The mail is printed too.
+                u.RecoveryToken = System.Security.Cryptography.RandomNumberGenerator.GetInt32(100000000).ToString("D8");
                 s.Mails.Add(new Mail(u.Email, $"Код для восстановления пароля: {u.RecoveryToken}"));
+                Console.WriteLine(s.Mails[^1]);
                 return $"Код для восстановления пароля отправлен на {u.Email}.";
             });
 

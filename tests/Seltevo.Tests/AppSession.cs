@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using AndroidHost;
 using Seltevo.Server;
 using Xamarin.Forms.Platform.Android;
@@ -12,6 +13,9 @@ namespace Seltevo.Tests;
 /// </summary>
 sealed class AppSession : IDisposable
 {
+    /// <summary>The header of the main page.</summary>
+    public const string Main = "=== ReceiptAndPay \"Главная\"";
+
     readonly string device = Directory.CreateTempSubdirectory("seltevo-device").FullName;
 
     public Running Server { get; }
@@ -32,6 +36,35 @@ sealed class AppSession : IDisposable
 
     /// <summary>A command of AndroidHost: "screen off", "job 1", "finger ok", ...</summary>
     public string Do(string command) => Phone.Do(command);
+
+    /// <summary>Taps the image button or icon shown by its file name.</summary>
+    public string TapImage(string image) =>
+        Do("tap " + Regex.Match(Show(), @"\[(\d+)\] " + Regex.Escape(image)).Groups[1].Value);
+
+    /// <summary>Types a PIN on the numeric keypad.</summary>
+    public string Pin(string pin)
+    {
+        var screen = "";
+        foreach (var digit in pin)
+            screen = TapText(digit.ToString());
+        return screen;
+    }
+
+    /// <summary>The seeded user logs in with e-mail and password.</summary>
+    public string LogIn(string password = "Qwerty123")
+    {
+        TypeInto("электронная почта", "ivanov@mail.example");
+        TypeInto("пароль", password);
+        return TapText("Войти");
+    }
+
+    /// <summary>The seeded user logs in and sets the PIN 1234: the main page.</summary>
+    public string LogInWithPin()
+    {
+        LogIn();
+        Pin("1234");
+        return Pin("1234");
+    }
 
     /// <summary>The app closed and started again on the same phone.</summary>
     public string Restart()

@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using AndroidHost;
 using SELTEVO.MobileApps;
 using Xamarin.Forms.Platform.Android;
@@ -9,33 +8,6 @@ namespace Seltevo.Tests;
 [Collection(nameof(AppSession))]
 public class LoginJobTests
 {
-    const string Main = "=== ReceiptAndPay \"Главная\"";
-
-    static string Pin(AppSession app, string pin)
-    {
-        var screen = "";
-        foreach (var digit in pin)
-            screen = app.TapText(digit.ToString());
-        return screen;
-    }
-
-    static string TapImage(AppSession app, string image) =>
-        app.Do("tap " + Regex.Match(app.Show(), @"\[(\d+)\] " + Regex.Escape(image)).Groups[1].Value);
-
-    static string LogIn(AppSession app, string password = "Qwerty123")
-    {
-        app.TypeInto("электронная почта", "ivanov@mail.example");
-        app.TypeInto("пароль", password);
-        return app.TapText("Войти");
-    }
-
-    static string LogInWithPin(AppSession app)
-    {
-        LogIn(app);
-        Pin(app, "1234");
-        return Pin(app, "1234");
-    }
-
     static int Tokens(AppSession app)
     {
         lock (app.Server.Store)
@@ -51,10 +23,10 @@ public class LoginJobTests
         app.TypeInto("электронная почта", "ivanov@mail.example");
         Assert.Contains("Не указан пароль.", app.TapText("Войти"));
         app.TapText("ОК");
-        Assert.Contains("Неверный e-mail или пароль.", LogIn(app, "wrong"));
+        Assert.Contains("Неверный e-mail или пароль.", app.LogIn("wrong"));
         Assert.Contains("=== LoginView", app.TapText("ОК"));
         Assert.Equal(0, Tokens(app));
-        Assert.Contains("=== SetPinCodeView", LogIn(app));
+        Assert.Contains("=== SetPinCodeView", app.LogIn());
         Assert.Equal(2, Tokens(app));
         app.TapText("Назад");
         Assert.Contains("Entry \"ivanov@mail.example\" (электронная почта)", app.Restart());
@@ -64,17 +36,17 @@ public class LoginJobTests
     public void PinSetupStoresAMatchingPinStartsAgainOnAMismatchAndCancelLogsOut()
     {
         using var app = new AppSession();
-        LogIn(app);
-        Assert.Contains("=== ConfirmationPinCodeView", Pin(app, "1234"));
-        Assert.Contains("Введенный пин код не соответствует сохраненному.", Pin(app, "4321"));
+        app.LogIn();
+        Assert.Contains("=== ConfirmationPinCodeView", app.Pin("1234"));
+        Assert.Contains("Введенный пин код не соответствует сохраненному.", app.Pin("4321"));
         Assert.Contains("=== SetPinCodeView", app.TapText("ОК"));
-        Pin(app, "5678");
-        Assert.Contains(Main, Pin(app, "5678"));
+        app.Pin("5678");
+        Assert.Contains(AppSession.Main, app.Pin("5678"));
         Assert.Contains("=== LoginByPinCodeView", app.Restart());
 
         app.TapText("Не могу войти");
         app.TapText("Войти по адресу электронной почты и паролю");
-        LogIn(app);
+        app.LogIn();
         Assert.Contains("=== LoginView", app.TapText("Назад"));
         Assert.Contains("=== LoginView", app.Restart());
     }
@@ -83,42 +55,42 @@ public class LoginJobTests
     public void PinLoginOnTheNextStartRenewsTheStoredTokenOrLeadsToEmailLogin()
     {
         using var app = new AppSession();
-        LogInWithPin(app);
+        app.LogInWithPin();
         var store = app.Server.Store;
         string[] old;
         lock (store)
             old = store.Tokens.Keys.ToArray();
         app.Restart();
-        Assert.Contains("Введен не верный пин код.", Pin(app, "4321"));
+        Assert.Contains("Введен не верный пин код.", app.Pin("4321"));
         app.TapText("ОК");
-        Assert.Contains(Main, Pin(app, "1234"));
+        Assert.Contains(AppSession.Main, app.Pin("1234"));
         lock (store)
             Assert.DoesNotContain(store.Tokens.Keys, old.Contains);
 
         lock (store)
             store.Tokens.Clear();
         app.Restart();
-        Assert.Contains("=== LoginView", Pin(app, "1234"));
+        Assert.Contains("=== LoginView", app.Pin("1234"));
     }
 
     [Fact]
     public void FingerprintTypesTheStoredPinOrSaysItFailed()
     {
         using var app = new AppSession();
-        LogInWithPin(app);
+        app.LogInWithPin();
         app.Restart();
-        Assert.Contains("Нажмите на датчик отпечатков пальцев", TapImage(app, "fingerprint.png"));
+        Assert.Contains("Нажмите на датчик отпечатков пальцев", app.TapImage("fingerprint.png"));
         Assert.Contains("Не удалось распознать отпечаток пальца.", app.Do("finger fail"));
         app.TapText("ОК");
-        TapImage(app, "fingerprint.png");
-        Assert.Contains(Main, app.Do("finger ok"));
+        app.TapImage("fingerprint.png");
+        Assert.Contains(AppSession.Main, app.Do("finger ok"));
 
         app.Do("screen off");
         app.Do("screen on");
-        TapImage(app, "fingerprint.png");
+        app.TapImage("fingerprint.png");
         Assert.Contains("Не удалось распознать отпечаток пальца.", app.Do("finger fail"));
         var screen = app.Do("finger ok");
-        Assert.StartsWith(Main, screen);
+        Assert.StartsWith(AppSession.Main, screen);
         Assert.DoesNotContain("(modal", screen);
     }
 
@@ -126,7 +98,7 @@ public class LoginJobTests
     public void CantLoginLeadsToEmailLoginAndQuitClosesTheApp()
     {
         using var app = new AppSession();
-        LogInWithPin(app);
+        app.LogInWithPin();
         app.Restart();
         Assert.Contains("Войти по адресу электронной почты и паролю", app.TapText("Не могу войти"));
         Assert.Contains("=== LoginView", app.TapText("Войти по адресу электронной почты и паролю"));
@@ -139,13 +111,13 @@ public class LoginJobTests
     public void ScreenOffAndOnLocksTheMainPageUntilThePinIsEntered()
     {
         using var app = new AppSession();
-        LogInWithPin(app);
+        app.LogInWithPin();
         app.Do("screen off");
         Assert.Contains("=== LoginByPinCodeView (modal 1)", app.Do("screen on"));
-        Assert.Contains("Введен не верный пин код.", Pin(app, "4321"));
+        Assert.Contains("Введен не верный пин код.", app.Pin("4321"));
         app.TapText("ОК");
-        var screen = Pin(app, "1234");
-        Assert.StartsWith(Main, screen);
+        var screen = app.Pin("1234");
+        Assert.StartsWith(AppSession.Main, screen);
         Assert.DoesNotContain("(modal", screen);
     }
 
@@ -153,8 +125,8 @@ public class LoginJobTests
     public void LogoutRevokesTheTokensAndOpensTheLoginPage()
     {
         using var app = new AppSession();
-        LogInWithPin(app);
-        Assert.Contains("Вы действительно хотите выйти?", TapImage(app, "exit.png"));
+        app.LogInWithPin();
+        Assert.Contains("Вы действительно хотите выйти?", app.TapImage("exit.png"));
         Assert.Contains("=== LoginView", app.TapText("Да"));
         Assert.Equal(0, Tokens(app));
     }
@@ -163,7 +135,7 @@ public class LoginJobTests
     public void MainPageLoadsThatNeverFinishEndInAConnectionErrorAndOkQuits()
     {
         using var app = new AppSession();
-        LogInWithPin(app);
+        app.LogInWithPin();
         Headless.Run(() =>
         {
             for (var i = 0; i < 4; i++)

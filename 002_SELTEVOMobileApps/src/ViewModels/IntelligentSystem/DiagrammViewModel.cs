@@ -76,7 +76,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
             // value, or null when the indicator has no value for that phase.
             var indicat = (from iinn in vectorDiagram.indicators orderby iinn.orderPosition select iinn).ToDictionary(
                 indicator => indicator,
-                indicator => phazes.ToDictionary(phaze => phaze,
+                indicator => phazes.ToDictionary(phaze => Array.IndexOf(phazes, phaze),
                     phaze => data.FirstOrDefault(d => d.indicator == indicator.id && d.phaseInt == phaze)));
 
             this.scaleSetting = scaleSetting;

@@ -40,6 +40,9 @@ namespace SELTEVO.MobileApps.Droid
             // App sends its status bar colour from its constructor, so the subscription comes first.
             MessagingCenter.Subscribe<App, Color>(this, "ModeChanged", (app, color) => Window.SetStatusBarColor(color.ToAndroid()));
             LoadApplication(new App(startingAction, new AndroidNotificationManager(this), natinveFunctions));
+            // The push service knows this device by NativeId (its external user id): App keeps it as the
+            // push id, and the main page sends it to the server.
+            natinveFunctions.ChengePushToken(natinveFunctions.NativeId, false);
         }
 
         /// <summary>

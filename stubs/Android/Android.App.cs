@@ -1,12 +1,13 @@
 // Stand-in for Android's Android.App and Android.App.Job namespaces, for running the app without
 // Android. The host program plays the system's part through the Perform* methods of Activity,
-// JobScheduler.RunJob and the Finished event.
+// PerformConfigurationChanged, JobScheduler.RunJob and the Finished event.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Content.PM;
+using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
@@ -101,6 +102,11 @@ namespace Android.App
         {
         }
 
+        /// <summary>A change the activity handles itself (its ConfigurationChanges), e.g. the night mode.</summary>
+        public virtual void OnConfigurationChanged(Configuration newConfig)
+        {
+        }
+
         public virtual void OnBackPressed() => Finish();
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
@@ -136,6 +142,8 @@ namespace Android.App
         }
 
         public void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+
+        public void PerformConfigurationChanged(Configuration newConfig) => OnConfigurationChanged(newConfig);
 
         public void PerformBackPressed() => OnBackPressed();
     }

@@ -211,6 +211,11 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
+    /// <summary>The device configuration handed to OnConfigurationChanged.</summary>
+    public class Configuration : Java.Lang.Object
+    {
+    }
+
     public class Resources : Java.Lang.Object
     {
         // Density of the stand-in phone (1080x2340 px, 420 dpi).

@@ -61,8 +61,9 @@ namespace AndroidHost
             Activity.PerformDestroy();
         });
 
-        /// <summary>Runs until idle; the screen as text, then a line for each posted notification.</summary>
-        public static string Show() => Headless.Show() + string.Concat(NotificationManagerCompat.Posted.Select(n =>
+        /// <summary>Runs until idle; the screen as text (once the app has closed, only that), then a line
+        /// for each posted notification.</summary>
+        public static string Show() => (Closed ? "(the app has closed)\n" : Headless.Show()) + string.Concat(NotificationManagerCompat.Posted.Select(n =>
             $"--- notification {n.Key}: {n.Value.Title}: {n.Value.Text}" + (n.Value.Number > 0 ? $" ({n.Value.Number})" : "") + "\n"));
 
         /// <summary>One command of the host (see Program); returns the screen after it.</summary>
@@ -70,6 +71,9 @@ namespace AndroidHost
         {
             var words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             var rest = words.Length > 1 ? words[1].Trim() : "";
+            // Once the app has closed, taps and keys reach no app of this one.
+            if (Closed && words.FirstOrDefault() is "tap" or "type" or "back" or "finger")
+                return Show();
             switch (words.FirstOrDefault() ?? "show")
             {
                 case "show":
@@ -109,13 +113,26 @@ namespace AndroidHost
                 case "notification":
                     var id = int.Parse(rest);
                     var notification = NotificationManagerCompat.Posted[id];
+                    var closed = Closed;
                     Headless.Run(() =>
                     {
-                        if (notification.ContentIntent != null)
+                        if (notification.ContentIntent != null && !closed)
                             Activity.PerformNewIntent(notification.ContentIntent.Intent);
                         if (notification.AutoCancel)
                             NotificationManagerCompat.From(Activity).Cancel(id);
                     });
+                    // After the app has closed, the tap starts it again with the notification's intent.
+                    if (closed && notification.ContentIntent != null)
+                    {
+                        Stop();
+                        return Start(notification.ContentIntent.Intent);
+                    }
+                    break;
+                case "theme" when rest == "dark" || rest == "light":
+                    // The phone's night mode: MainActivity handles UiMode changes itself, so Android
+                    // hands it the new configuration instead of recreating it.
+                    HeadlessForms.Theme = rest == "dark" ? Xamarin.Forms.OSAppTheme.Dark : Xamarin.Forms.OSAppTheme.Light;
+                    Headless.Run(() => Activity.PerformConfigurationChanged(new Android.Content.Res.Configuration()));
                     break;
                 default:
                     throw new ArgumentException("Unknown command: " + command);
@@ -129,7 +146,8 @@ namespace AndroidHost
     /// <summary>
     /// Starts the app, prints the screen, then reads commands, one a line, printing the screen after
     /// each: show, tap N, type N text, back, screen off, screen on, job N, finger ok, finger fail,
-    /// pick PATH, wait, notification N, quit. Ends when the app closes.
+    /// pick PATH, wait, notification N, theme dark, theme light, quit. Once the app has closed,
+    /// notification N starts it again.
     /// </summary>
     static class Program
     {
@@ -137,7 +155,7 @@ namespace AndroidHost
         {
             Console.Write(Phone.Start());
             string line;
-            while (!Phone.Closed && (line = Console.ReadLine()) != null && line.Trim() != "quit")
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
                 try
                 {
@@ -148,8 +166,6 @@ namespace AndroidHost
                     Console.WriteLine("[" + e.Message + "]");
                 }
             }
-            if (Phone.Closed)
-                Console.WriteLine("(the app has closed)");
             Phone.Stop();
         }
     }

@@ -2,13 +2,15 @@
 // its SignalR push hub (pushNotifications), the metering portal's API (under piramida/) and the
 // bank's payment page (pay/...), all answering from one in-memory store seeded from seed.json.
 // `dotnet run --project stubs/Server` listens on http://127.0.0.1:5000; another address is given
-// with --urls or the SELTEVO_SERVER_URL setting. Tests start it in-process with StubServer.Start.
+// with --urls or the SELTEVO_SERVER_URL setting; its console takes the supplier's notices, one a
+// line (`message EMAIL [ACTION OCCID] TEXT`). Tests start it in-process with StubServer.Start.
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.SignalR;
 using Newtonsoft.Json;
 using SELTEVO.ApiClasses;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Seltevo.Server
 {
@@ -80,7 +82,29 @@ namespace Seltevo.Server
         {
             var running = Start(null, args);
             Console.WriteLine($"Listening on {running.BaseUrl}");
+            // The supplier's operator: one command a line on the console.
+            Task.Run(async () =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    Console.WriteLine(await Command(running.Store, line));
+            });
             running.WaitForShutdown();
+        }
+
+        /// <summary>
+        /// `message EMAIL [ACTION OCCID] TEXT`: a new push message for the user, as the supplier sends.
+        /// </summary>
+        static async Task<string> Command(Store store, string line)
+        {
+            var m = Regex.Match(line.Trim(), @"^message\s+(\S+)\s+(?:(Open\w+)\s+(\d+)\s+)?(.+)$");
+            bool known;
+            lock (store) known = store.UserByEmail(m.Groups[1].Value) != null;
+            if (!m.Success || !known)
+                return "usage: message EMAIL [ACTION OCCID] TEXT (a known user's e-mail)";
+            var occId = m.Groups[3].Success ? int.Parse(m.Groups[3].Value) : 0;
+            var id = await store.AddMessage(m.Groups[1].Value, "Сообщение", m.Groups[4].Value, m.Groups[2].Success ? m.Groups[2].Value : null, occId);
+            return $"message {id} added";
         }
 
         /// <summary>

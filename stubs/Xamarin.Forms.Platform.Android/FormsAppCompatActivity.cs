@@ -1,5 +1,7 @@
 // Stands in for Xamarin.Forms' FormsAppCompatActivity and ColorExtensions (Android), done headless: the
-// activity loads the Application into HeadlessPlatform and passes on its lifecycle and the back key.
+// activity loads the Application into HeadlessPlatform and passes on its lifecycle, the back key and
+// a theme change.
+using Android.Content.Res;
 using Android.OS;
 using AndroidX.AppCompat.App;
 
@@ -41,6 +43,13 @@ namespace Xamarin.Forms.Platform.Android
             base.OnStop();
             stopped = true;
             application?.SendSleep();
+        }
+
+        // As Forms does: the app hears of the phone's new theme (Application.RequestedThemeChanged).
+        public override void OnConfigurationChanged(Configuration newConfig)
+        {
+            base.OnConfigurationChanged(newConfig);
+            application?.TriggerThemeChanged(new AppThemeChangedEventArgs(application.RequestedTheme));
         }
 
         public override void OnBackPressed()

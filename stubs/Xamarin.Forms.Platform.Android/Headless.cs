@@ -9,6 +9,7 @@
 //                                        [N] Kind "text" (hint)           targets to tap or type into
 //                                        - ...                            list items
 //                                        --- tabs: [N] Tab* [N] Tab       Shell tabs
+//                                        --- status bar #AARRGGBB         the colour the activity's window has
 //   Headless.Screen                    the screen last shown (Text, Targets, Page)
 //   Headless.Tap(n), Type(n, text), Back()
 //                                      act on target N of the last screen, run until idle and return

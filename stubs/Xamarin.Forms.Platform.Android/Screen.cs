@@ -1,6 +1,6 @@
 // Stands in for Xamarin.Forms' Android renderers, done headless as a text screen: the current page
 // printed as text lines with numbered targets to tap or type into, list items realised from their
-// templates, and a WebView that fetches its pages only from loopback addresses.
+// templates, a WebView that fetches its pages only from loopback addresses, and the status bar's colour.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,8 @@ namespace Xamarin.Forms.Platform.Android
                     screen.Line("(no page)");
                 else
                     screen.DrawPage(platform.TopPage, platform.ModalStack.Count);
+                if (platform?.Activity != null)
+                    screen.Line("--- status bar " + new global::Android.Graphics.Color(platform.Activity.Window.StatusBarColor));
             }
             catch (Exception e)
             {

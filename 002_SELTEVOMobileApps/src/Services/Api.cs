@@ -159,6 +159,12 @@ namespace SELTEVO.MobileApps.Services
 
 		public async Task<string> GetPushNotificationsHubAcssesToken(CancellationToken cancellationToken)
 		{
+			// The background job's Api has not logged in: it takes the token the app stored.
+			if (token == null)
+			{
+				token = await userSettings.AuthToken.Get();
+				ResetAcssesToken();
+			}
 			return await Get<string>(cancellationToken, "api/v1/pushNotificationsHubAcssesToken", "");
 		}
 

@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using AndroidHost;
+using AndroidX.Core.App;
 using Seltevo.Server;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -25,6 +26,8 @@ sealed class AppSession : IDisposable
         Server = server ? StubServer.Start() : null;
         Environment.SetEnvironmentVariable("SELTEVO_DEVICE_DIR", device);
         Environment.SetEnvironmentVariable("SELTEVO_API_URL", Server?.BaseUrl ?? "http://127.0.0.1:9/");
+        // A new phone: no notifications left from another session.
+        NotificationManagerCompat.From(null).CancelAll();
         Phone.Start();
     }
 

@@ -36,6 +36,14 @@ public class ApiClientTests
         Assert.Equal(new[] { "GET meterpoints/getmeterpoints/ old", "POST auth/refresh/ old", "GET meterpoints/getmeterpoints/ new" }, server.Requests);
     }
 
+    [Fact]
+    public async Task AnswerWithoutContentLengthIsRead()
+    {
+        using var server = new LoopbackServer((path, bearer, body) => (200, Points)) { Chunked = true };
+
+        Assert.Equal(7, (await Client(server, "old").GetMeterPoints(CancellationToken.None)).Single().id);
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]

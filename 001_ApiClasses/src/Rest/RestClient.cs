@@ -62,9 +62,9 @@ namespace ApiClasses.Rest
             using (var buffer = new MemoryStream(data))
             using (var reqestStream = request.GetRequestStream())
             {
-                // Buffer size equals the body length, so the copy runs in one pass; cancellation
-                // only affects this copy, not the connection.
-                await buffer.CopyToAsync(reqestStream, data.Length, CancellationToken);
+                // Buffer size equals the body length (at least 1, for an empty body), so the copy
+                // runs in one pass; cancellation only affects this copy, not the connection.
+                await buffer.CopyToAsync(reqestStream, Math.Max(data.Length, 1), CancellationToken);
             }
         }
         private async Task SendJson<TReq>(HttpWebRequest request, TReq reqestContent)
@@ -134,13 +134,13 @@ namespace ApiClasses.Rest
         private async Task<TRes> ReadResponse<TReq, TRes>(HttpWebResponse response, RequestOptions<TReq> options)
         {
             TRes result = default;
-            // A body is read only when the server states a positive length; chunked or
-            // unknown-length (-1) replies yield default(TRes).
-            if (response.ContentLength > 0)
+            // A body is read unless the server states a length of 0; chunked or unknown-length
+            // (-1) replies are read to their end, in the client's response encoding.
+            if (response.ContentLength != 0)
             {
                 string data;
                 using (var responseStream = response.GetResponseStream())
-                using (var reader = new StreamReader(responseStream))
+                using (var reader = new StreamReader(responseStream, responseEncoding))
                 {
                     data = await reader.ReadToEndAsync();
                 }
@@ -190,9 +190,11 @@ namespace ApiClasses.Rest
             // errors propagate to the caller.
             try
             {
-                var response = await SendRequest(request, options, reqestContent);
-                var result = await ReadResponse<TReq, TRes>(response, options);
-                return new RestClientResponse<TRes>(WebExceptionStatus.Success, result);
+                using (var response = await SendRequest(request, options, reqestContent))
+                {
+                    var result = await ReadResponse<TReq, TRes>(response, options);
+                    return new RestClientResponse<TRes>(WebExceptionStatus.Success, result);
+                }
             }
             catch (WebException e)
             {

@@ -51,7 +51,6 @@ namespace SELTEVO.MobileApps
         public void UseNotifications(INotificationManager notificationManager)
         {
             serviceCollection.AddSingleton(notificationManager);
-            serviceCollection.AddSingleton(notificationManager.GetType(), notificationManager);
         }
 
         public void UseNatinveFunctions(NatinveFunctions natinveFunctions)

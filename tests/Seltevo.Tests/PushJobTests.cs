@@ -26,7 +26,9 @@ public class PushJobTests
         Assert.Contains($": Мой дом: {Seeded} (1)", screen);
         Assert.Contains("[1] 1\n", screen);
         Send(app, "Плановое отключение 5 мая.");
-        Assert.Contains(": Мой дом: Плановое отключение 5 мая. (2)", app.Do("job 1"));
+        screen = app.Do("job 1");
+        Assert.Contains(": Мой дом: Плановое отключение 5 мая. (2)", screen);
+        Assert.DoesNotContain(": тест", screen);
         lock (app.Server.Store)
             Assert.All(app.Server.Store.Messages, m => Assert.True(m.Delivered));
         Assert.DoesNotContain("(3)", app.Do("job 1"));

@@ -43,8 +43,6 @@ namespace SELTEVO.MobileApps.Droid.Services
                 .Build());
         }
 
-        public void Show(int id, string title, string message) => manager.Notify(id, Builder(title, message).Build());
-
         public void CancelAll() => manager.CancelAll();
 
         NotificationCompat.Builder Builder(string title, string message) =>

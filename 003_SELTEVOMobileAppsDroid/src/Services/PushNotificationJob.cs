@@ -18,6 +18,7 @@ namespace SELTEVO.MobileApps.Droid.Services
             // The work runs off the main thread, so OnStartJob returns at once.
             _ = Task.Run(async () =>
             {
+                var failed = true;
                 try
                 {
                     var service = new AppServicesBuilder(new XamarinFormsUserSettingsFuctory());
@@ -25,19 +26,18 @@ namespace SELTEVO.MobileApps.Droid.Services
                     var sp = service.BuildServiceProvider();
                     var uSettings = sp.GetService<UserSettings>();
                     var hub = sp.GetService<PushNotificationsHub>();
-                    var notification = sp.GetService<AndroidNotificationManager>();
-                    notification.Show(1, "тест", "test");
 
                     if (uSettings.TakePushMessages.Get())
                     {
                         await hub.GetMessages();
                     }
+                    failed = false;
                 }
                 finally
                 {
                     // JobFinished runs even when the work throws, so the job never stays open.
-                    // Passing true asks for a retry under the backoff policy.
-                    JobFinished(jobParams, true);
+                    // Only a run that threw asks for a retry under the backoff policy.
+                    JobFinished(jobParams, failed);
                 }
 
             });

@@ -65,7 +65,10 @@ namespace SELTEVO.MobileApps
             foreach (var property in props)
             {
                 var sour = property.GetValue(sourse);
-                property.SetValue(copy, sour.Copy());
+                // Nulls, strings and values are kept as they are; other objects are copied as their
+                // own type.
+                property.SetValue(copy, sour == null || sour is string || sour.GetType().IsValueType ? sour
+                    : typeof(Extentions).GetMethod(nameof(Copy)).MakeGenericMethod(sour.GetType()).Invoke(null, new object[] { sour, propertiesWith }));
             }
 
             return copy;
@@ -218,8 +221,9 @@ namespace SELTEVO.MobileApps
                     };
 
                     // A wait of -1 never times out, so this fires only when the token is
-                    // cancelled.
-                    ThreadPool.RegisterWaitForSingleObject(token.WaitHandle, tokenCallback, null, -1, true);
+                    // cancelled; it is unregistered once the response task completes.
+                    var tokenWait = ThreadPool.RegisterWaitForSingleObject(token.WaitHandle, tokenCallback, null, -1, true);
+                    completionSource.Task.ContinueWith(_ => tokenWait.Unregister(null));
                 }
             }
             return completionSource.Task;

@@ -94,7 +94,9 @@ public class AccountJobTests
         Assert.Equal(new[] { 100201, 100202 }, Accounts(app));
         for (var i = 0; i < 4; i++)
             app.TapImage("deletButton.png");
-        Assert.Contains("Лицевой счет 100202 отвязан.", app.Pin("1234"));
+        app.TapImage("fingerprint.png");
+        // The fingerprint confirms once: one request, one message over the confirmation page.
+        Assert.Contains("(modal 2)\nОтсоединение лицевого счета\nЛицевой счет 100202 отвязан.", app.Do("finger ok"));
         var screen = app.TapText("ОК");
         Assert.StartsWith(AppSession.Main, screen);
         Assert.DoesNotContain("100202", screen);

@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using Seltevo.Server;
+using SELTEVO.ApiClasses;
 using Xunit;
 
 namespace Seltevo.Tests;
@@ -49,6 +50,24 @@ public class PaymentJobTests
             Assert.Equal(115m, orders[0].Basket.BasketRecord.Sch1);
             Assert.DoesNotContain(orders, o => o.Paid);
         }
+    }
+
+    [Fact]
+    public void ALineOnTheThirdLevelCanBeChosenForPayment()
+    {
+        using var app = new AppSession();
+        lock (app.Server.Store)
+            app.Server.Store.Receipts.Where(r => r.OccId == 100201).MaxBy(r => r.FinId).Detals[1].Detals.First().Detals = new[]
+            {
+                new PaymentReceiptDetals { OrganizationName = "Лифт", OrganizationInn = "7700000004", Summ = 300m, TypeId = 211, PaidPlatform = new PaidPlatformDetals { Type = PaidPlatforms.Acquirer4 } }
+            };
+        app.LogInWithPin();
+        app.TapText("Оплатить");
+        app.TapText("Поставщики/исполнители");
+        app.Do("tap " + Regex.Matches(app.Show(), @"\[(\d+)\] Поставщики/исполнители")[1].Groups[1].Value);
+        var screen = Tick(app, "Лифт");
+        Assert.Contains("Сумма к оплате*:300.00 руб.", screen);
+        Assert.Contains("Будет использована платежная платформа: Банковская карта (Газпромбанк)", screen);
     }
 
     [Fact]

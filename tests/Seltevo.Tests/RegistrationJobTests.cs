@@ -48,6 +48,9 @@ public class RegistrationJobTests
         var token = app.Server.Store.RecoveryToken("ivanov@mail.example");
         app.TypeInto("Токен", "1" + token);
         app.TypeInto("Новый пароль", "Novyi789");
+        app.TypeInto("Подтверждение пароля", "Novyi780");
+        Assert.Contains("Пароль не совпадает.", app.TapText("Сохранить"));
+        app.TapText("ОК");
         app.TypeInto("Подтверждение пароля", "Novyi789");
         Assert.Contains("Неверный код восстановления", app.TapText("Сохранить"));
         app.TapText("ОК");

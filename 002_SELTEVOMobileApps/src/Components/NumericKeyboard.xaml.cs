@@ -89,8 +89,8 @@ namespace SELTEVO.MobileApps.Components
                                     }
                                 });
         /// <summary>
-        /// Changing Limit does not resize Points, which the constructor sizes from the Limit value
-        /// in effect then (default 4).
+        /// The constructor sizes Points from the default Limit (4); a new Limit adds or removes
+        /// slots at the end.
         /// </summary>
         public int Limit
         {
@@ -108,7 +108,14 @@ namespace SELTEVO.MobileApps.Components
                                 returnType: typeof(int),
                                 declaringType: typeof(NumericKeyboard),
                                 defaultValue: 4,
-                                propertyChanged: null);
+                                propertyChanged: (obj, oldValue, newValue) =>
+                                {
+                                    var points = ((NumericKeyboard)obj).Points;
+                                    while (points.Count < (int)newValue)
+                                        points.Add(new NumericKeyboardCharViewModel());
+                                    while (points.Count > (int)newValue)
+                                        points.RemoveAt(points.Count - 1);
+                                });
 
         public string Text
         {
@@ -131,9 +138,9 @@ namespace SELTEVO.MobileApps.Components
                     // The command receives Filled as its parameter, not the new text.
                     OnTextChanged?.Execute(Filled);
 
-                    // OnEndInput fires only when the length crosses into Limit, e.g. "123" to
-                    // "1234", so setting a full code again does not fire it twice.
-                    if (value.Length == Limit && oldVal.Length < Limit)
+                    // OnEndInput fires only when the length crosses into Limit, e.g. "123" or no
+                    // text at all to "1234", so setting a full code again does not fire it twice.
+                    if (value.Length == Limit && (oldVal?.Length ?? 0) < Limit)
                         OnEndInput?.Execute(this);
                 }
                 catch
@@ -335,11 +342,13 @@ namespace SELTEVO.MobileApps.Components
 
                 // The stored PIN is assigned through the Text setter, so it is truncated to Limit
                 // and mirrored into Points.
+                var wasFilled = Filled;
                 var p = await userSettings.PinCode.Get();
                 Text = p;
-                // Here the command parameter is null, whereas the Text setter passes this
-                // keyboard.
-                OnEndInput?.Execute(null);
+                // The setter has run OnEndInput when the PIN filled a code that was not full;
+                // otherwise it runs here, with a null command parameter.
+                if (wasFilled || !Filled)
+                    OnEndInput?.Execute(null);
             };
             callbacks.OnAuthenticationFailed = async () =>
             {

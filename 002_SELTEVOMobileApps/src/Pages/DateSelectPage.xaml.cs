@@ -55,7 +55,9 @@ namespace SELTEVO.MobileApps.Pages
         {
             if (Months != null)
             {
-                Parallel.ForEach(Months, m => m.SelectDays(Interval));
+                // On the calling thread, so the day view models notify their views from there.
+                foreach (var m in Months)
+                    m.SelectDays(Interval);
             }
         }
 
@@ -94,15 +96,18 @@ namespace SELTEVO.MobileApps.Pages
                 {
                     return;
                 }
-                // A date outside the interval only widens it at that side.
+                // A date outside the interval only widens it at that side, which ends the range,
+                // so the next tap inside starts a new one.
                 if (dt < Interval.Start)
                 {
                     Interval = new DateTimeInterval(dt, Interval.End);
+                    selectStart = false;
                     return;
                 }
                 if (dt > Interval.End)
                 {
                     Interval = new DateTimeInterval(Interval.Start, dt);
+                    selectStart = false;
                     return;
                 }
 

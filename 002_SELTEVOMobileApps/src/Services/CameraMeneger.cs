@@ -57,7 +57,7 @@ namespace SELTEVO.MobileApps.Services
                     // The capture is copied into app data before it is read back.
                     var newFile = Path.Combine(FileSystem.AppDataDirectory, photo.FileName);
                     using (var stream = await photo.OpenReadAsync())
-                    using (var newStream = File.OpenWrite(newFile))
+                    using (var newStream = File.Create(newFile))
                         await stream.CopyToAsync(newStream);
                     // On UWP FileName resolves as a readable path; on Android only the copy in app
                     // data exists.

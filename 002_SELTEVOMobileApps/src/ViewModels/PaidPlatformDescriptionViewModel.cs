@@ -40,22 +40,31 @@ namespace SELTEVO.MobileApps.ViewModels
             // leading separator if baseUrl has no trailing one.
             var baseUri = baseUrl + descriptionUrl;
 
-            var r = await client.GetAsync(baseUri);
-            if (!r.IsSuccessStatusCode)
-                State = States.LoadError;
-            else
+            try
             {
-                var json = await r.Content.ReadAsStringAsync();
-                var result = JsonConvert.DeserializeObject<paragraph>(json);
-                // baseUrl is passed down so every nested paragraph can build its image addresses
-                // from it.
-                Root = new ParagrathViewModel(baseUrl, result);
-                await Task.Delay(200);
-                State = States.Normal;
+                var r = await client.GetAsync(baseUri);
+                if (!r.IsSuccessStatusCode)
+                    State = States.LoadError;
+                else
+                {
+                    var json = await r.Content.ReadAsStringAsync();
+                    var result = JsonConvert.DeserializeObject<paragraph>(json);
+                    // baseUrl is passed down so every nested paragraph can build its image addresses
+                    // from it.
+                    Root = new ParagrathViewModel(baseUrl, result);
+                    await Task.Delay(200);
+                    State = States.Normal;
+                }
             }
-            // Dispose is reached only if GetAsync and reading the body do not throw; an exception
-            // leaves the client undisposed and State at Loading.
-            client.Dispose();
+            catch (Exception)
+            {
+                // A failed request or an unreadable answer shows the load error.
+                State = States.LoadError;
+            }
+            finally
+            {
+                client.Dispose();
+            }
         }
     }
 }

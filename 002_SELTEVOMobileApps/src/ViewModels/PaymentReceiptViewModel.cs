@@ -264,6 +264,7 @@ namespace SELTEVO.MobileApps.ViewModels
                 // These notifications are raised by hand because the getters read model, which has
                 // no change notification.
                 OnPropertyChanged(nameof(FinName));
+                OnPropertyChanged(nameof(Month));
                 OnPropertyChanged(nameof(OccId));
                 OnPropertyChanged(nameof(Addres));
                 OnPropertyChanged(nameof(Detals));
@@ -359,23 +360,29 @@ namespace SELTEVO.MobileApps.ViewModels
 
             paymentWebHistory = new Command(async () =>
             {
-                var page = new PaymentWebHistoryView();
-                // Unlike history, this command and paymentHistory do not check model for null, so
-                // they throw before a receipt has loaded.
-                var viewModel = new PaymentsWebHistorysViewModel(api, model.OccId, model.Addres);
-                page.BindingContext = viewModel;
-                // The page is shown first and filled afterwards, so it appears while data loads.
-                await Navigator.ToPage(page, true);
-                await viewModel.Load();
+                // Like history, this command and paymentHistory do nothing before a receipt has
+                // loaded.
+                if (model != null)
+                {
+                    var page = new PaymentWebHistoryView();
+                    var viewModel = new PaymentsWebHistorysViewModel(api, model.OccId, model.Addres);
+                    page.BindingContext = viewModel;
+                    // The page is shown first and filled afterwards, so it appears while data loads.
+                    await Navigator.ToPage(page, true);
+                    await viewModel.Load();
+                }
             });
 
             paymentHistory = new Command(async () =>
             {
-                var page = new PaymentsHistorysView();
-                var viewModel = new PaymentsHistorysViewModel(api, model.OccId, model.Addres);
-                page.BindingContext = viewModel;
-                await Navigator.ToPage(page, true);
-                await viewModel.Load();
+                if (model != null)
+                {
+                    var page = new PaymentsHistorysView();
+                    var viewModel = new PaymentsHistorysViewModel(api, model.OccId, model.Addres);
+                    page.BindingContext = viewModel;
+                    await Navigator.ToPage(page, true);
+                    await viewModel.Load();
+                }
             });
 
             history = new Command(async () =>

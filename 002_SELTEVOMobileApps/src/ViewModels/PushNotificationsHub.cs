@@ -57,6 +57,12 @@ namespace SELTEVO.MobileApps.ViewModels
                     await hubConnection.InvokeAsync("ConfirmingDelivery", message.Id);
                 }
             });
+            // A connection that closes by itself is started again by the next Connect.
+            hubConnection.Closed += (error) =>
+            {
+                IsConnected = false;
+                return Task.CompletedTask;
+            };
         }
 
         public bool IsConnected

@@ -77,7 +77,12 @@ namespace SELTEVO.MobileApps.ViewModels
 
         public ICommand Save => save ?? (save = new Command(async () =>
         {
-            // The confirmation password is never compared here; only the request object is sent.
+            // Only a new password that matches its confirmation is sent.
+            if (NewPassword != СonfirmationPassword)
+            {
+                await Navigator.ErrorMessage("Пароль не совпадает.");
+                return;
+            }
             await GlobalLoadingAction(new CancellationTokenSource(), (token) => api.RecoveryPasswordReqest(token, reqest), async (response) =>
             {
                 // The recovery flag is set to false only after a response; Cancel removes the

@@ -38,14 +38,14 @@ namespace SELTEVO.MobileApps.ViewModels
         }
 
         /// <summary>
-        /// Yields this node and its direct children only, not grandchildren, so deeper levels are
-        /// missed by AllMeteringDevices and by the "any selected" check.
+        /// Yields this node and every node below it, so AllMeteringDevices and the "any selected"
+        /// check see all levels.
         /// </summary>
         public IEnumerable<SelectPaymentReceiptDetalsViewModel> ToFlatCollection()
         {
             yield return this;
 
-            foreach (var item in Detals)
+            foreach (var item in Detals.SelectMany(d => d.ToFlatCollection()))
                 yield return item;
         }
 

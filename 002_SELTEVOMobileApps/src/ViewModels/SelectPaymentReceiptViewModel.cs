@@ -106,7 +106,7 @@ namespace SELTEVO.MobileApps.ViewModels
             else
             {
                 HasMeterPoints = false;
-                selectPaymentReceipt = sourse;
+                selectPaymentReceipt = null;
                 PaymentSystemDescription = null;
                 PaymentSystemTitle = null;
                 MeteringDevices = null;

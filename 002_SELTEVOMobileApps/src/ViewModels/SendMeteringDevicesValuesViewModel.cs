@@ -30,9 +30,9 @@ namespace SELTEVO.MobileApps.ViewModels
 
         bool WasSendToday(MeteringDevice meteringDevice)
         {
-            // Matches on both meter id and counter serial. With no data loaded yet, or no match,
-            // this gives "not sent". A null CounterSerial on the loaded entry throws.
-            return wasMetersValuesSendToday?.FirstOrDefault(d => d.Id == meteringDevice.Id && d.CounterSerial.Equals(meteringDevice.CounterSerial))?.WasSendToday ?? false;
+            // Matches on both meter id and counter serial, where two missing serials match. With
+            // no data loaded yet, or no match, this gives "not sent".
+            return wasMetersValuesSendToday?.FirstOrDefault(d => d.Id == meteringDevice.Id && d.CounterSerial == meteringDevice.CounterSerial)?.WasSendToday ?? false;
         }
 
         public SendMeteringDevicesValuesViewModel(Api api, LinkedAccount account)

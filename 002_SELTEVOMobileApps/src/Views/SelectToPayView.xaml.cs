@@ -35,6 +35,7 @@ namespace SELTEVO.MobileApps.Views {
             // The meter block is hidden when HasMeterPoints is false.
             meteringDevicesLayout.SetBinding(IsVisibleProperty, nameof(SelectPaymentReceiptViewModel.HasMeterPoints));
             meteringDevicesLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(SelectPaymentReceiptViewModel.MeteringDevices));
+            BindableLayout.SetItemTemplate(meteringDevicesLayout, new DataTemplate(CreateMeteringDeviceView));
 
             var sumLabel = new Label();
             sumLabel.SetBinding(Label.TextProperty, nameof(SelectPaymentReceiptViewModel.Summ));

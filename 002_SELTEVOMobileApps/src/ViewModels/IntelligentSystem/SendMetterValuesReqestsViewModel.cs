@@ -83,7 +83,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
                         new FiltredColumn<DataQueriesResponse>("Точка учета", (obj, index) => obj.meterPointCaption),
                         new FiltredColumn<DataQueriesResponse>("Номер прибора учета", (obj, index) => obj.meterSerial),
                         new FiltredColumn<DataQueriesResponse>("Состояние", (obj, index) => obj.stateCaption),
-                        new FiltredColumn<DataQueriesResponse>("Дата заявки", (obj, index) => obj.completeDate?.ToString("dd.MM.yyyy HH:mm:ss") ?? "Нет данных"),
+                        new FiltredColumn<DataQueriesResponse>("Дата выполнения", (obj, index) => obj.completeDate?.ToString("dd.MM.yyyy HH:mm:ss") ?? "Нет данных"),
                         new FiltredColumn<DataQueriesResponse>("Комментарий", (obj, index) => obj.comment)
                     });
                 });

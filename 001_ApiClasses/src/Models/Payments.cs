@@ -16,13 +16,6 @@ namespace SELTEVO.ApiClasses
         A3,
         Acquirer4
     }
-    /// <summary>
-    /// The same enum as PaidPlatforms, under the name some callers use.
-    /// </summary>
-    public static class PaidPlatformType
-    {
-        public const PaidPlatforms None = PaidPlatforms.None;
-    }
     public class PaidPlatformDetals
     {
         public PaidPlatforms Type { get; set; }

@@ -298,15 +298,13 @@ namespace ApiClasses.Piramida
                 {
                     // The request data goes as a single serialised text part named "params", ahead
                     // of the file parts.
-                    System.Net.Http.HttpContent stringContent = new System.Net.Http.StringContent(SerialiseToString(reqestData));
-                    formData.Add(stringContent, "params");
+                    formData.Add(new System.Net.Http.StringContent(SerialiseToString(reqestData)), "params");
                     // Each file becomes one part whose form name is "image/png" and whose file
                     // name is the file's own. A null files array throws here, and an empty one
                     // sends only the params part.
                     foreach (var file in files)
                     {
-                        System.Net.Http.HttpContent byteContent = new System.Net.Http.ByteArrayContent(file.data);
-                        formData.Add(byteContent, "image/png", file.fileName);
+                        formData.Add(new System.Net.Http.ByteArrayContent(file.data), "image/png", file.fileName);
                     }
 
                     // The header is set from the delegate argument, not from the acssesToken
@@ -332,11 +330,10 @@ namespace ApiClasses.Piramida
                         using (var responseStream = await response.Content.ReadAsStreamAsync())
                         using (var reader = new System.IO.StreamReader(responseStream))
                         {
-                            var encoding = System.Text.Encoding.UTF8;
                             var json = await reader.ReadToEndAsync();
                             // UTF-8 is passed to Deserialize whatever charset the response
                             // declares.
-                            return Deserialize<TRes>(encoding, json);
+                            return Deserialize<TRes>(System.Text.Encoding.UTF8, json);
                         }
                     }
                     throw new System.Net.WebException($"{response.StatusCode}, {response.RequestMessage}");

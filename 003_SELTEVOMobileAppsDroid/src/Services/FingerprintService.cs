@@ -43,8 +43,7 @@ namespace SELTEVO.MobileApps.Droid.Services
 
             var flags = 0;
             // The scan is tied to a crypto object, so success means the sensor unlocked that key.
-            var cryptoHelper = new CryptoObjectHelper();
-            var cryptoObject = cryptoHelper.BuildCryptoObject();
+            var cryptoObject = new CryptoObjectHelper().BuildCryptoObject();
             var cancel = new CancellationSignal();
             var fingerprintManager = FingerprintManagerCompat.From(context);
             var myAuthCallback = new MyAuthCallback(callbacks);

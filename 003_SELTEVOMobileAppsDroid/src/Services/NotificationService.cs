@@ -46,9 +46,7 @@ namespace SELTEVO.MobileApps.Droid.Services
         /// </summary>
         public static JobInfo.Builder CreateJobBuilderUsingJobId<T>(this Context context, int jobId) where T : JobService
         {
-            var javaClass = Java.Lang.Class.FromType
-                (typeof(T));
-            var componentName = new ComponentName(context, javaClass);
+            var componentName = new ComponentName(context, Java.Lang.Class.FromType(typeof(T)));
             return new JobInfo.Builder(jobId, componentName);
         }
     }

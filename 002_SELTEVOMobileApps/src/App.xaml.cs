@@ -107,7 +107,6 @@ namespace SELTEVO.MobileApps
         private void Current_RequestedThemeChanged(object sender, AppThemeChangedEventArgs e)
         {
             var osTheme = Current.RequestedTheme;
-            var userTheme = Current.UserAppTheme;
             SetStatusBarColor(osTheme);
         }
 
@@ -122,7 +121,6 @@ namespace SELTEVO.MobileApps
             // Converts pixels to units: 63 px at density 2.625 gives 24.
             var statusBarHeigth = natinveFunctions.StatusBar.Heigth / screenDentesty;
             Current.Resources["StatusBarHeigth"] = (float)statusBarHeigth;
-            var  converted = Current.Resources["StatusBarHeigth"];
             
             var services = new AppServicesBuilder(new XamarinFormsUserSettingsFuctory());
 
@@ -138,8 +136,7 @@ namespace SELTEVO.MobileApps
             screenListener.OnUserPresent += ScreenListener_OnUserPresent;
 
             Services = services.BuildServiceProvider();
-            var us = Services.GetService<UserSettings>();
-            us.WasConnect.Set(false);
+            Services.GetService<UserSettings>().WasConnect.Set(false);
 
 
             // Subscribed only after Services is assigned, since the handler reads it.

@@ -20,7 +20,7 @@ namespace SELTEVO.MobileApps
             serviceCollection = new ServiceCollection();
 			// Track must run before CurrentVersion is read.
 			Xamarin.Essentials.VersionTracking.Track();
-			var br = Xamarin.Essentials.VersionTracking.CurrentVersion.Split('.');
+			var installedVersionParts = Xamarin.Essentials.VersionTracking.CurrentVersion.Split('.');
 			// The API version is fixed at 0.6 and does not depend on the installed app version
 			// parsed on the line above.
 			var versionApp = new CurrentVersionApi()

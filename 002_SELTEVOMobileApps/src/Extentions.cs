@@ -31,10 +31,10 @@ namespace SELTEVO.MobileApps
         {
             try
             {
-                var dec = CultureInfo.InvariantCulture.NumberFormat.NumberDecimalSeparator;
+                var separator = CultureInfo.InvariantCulture.NumberFormat.NumberDecimalSeparator;
                 // Both comma and dot become the invariant separator, so "1,5" and "1.5" both give
                 // 1.5, while "1.234,5" fails and gives null.
-                return decimal.Parse(value.Replace(",", dec).Replace(".", dec), CultureInfo.InvariantCulture);
+                return decimal.Parse(value.Replace(",", separator).Replace(".", separator), CultureInfo.InvariantCulture);
 
             }
             catch
@@ -64,11 +64,11 @@ namespace SELTEVO.MobileApps
 
             foreach (var property in props)
             {
-                var sour = property.GetValue(sourse);
+                var value = property.GetValue(sourse);
                 // Nulls, strings and values are kept as they are; other objects are copied as their
                 // own type.
-                property.SetValue(copy, sour == null || sour is string || sour.GetType().IsValueType ? sour
-                    : typeof(Extentions).GetMethod(nameof(Copy)).MakeGenericMethod(sour.GetType()).Invoke(null, new object[] { sour, propertiesWith }));
+                property.SetValue(copy, value == null || value is string || value.GetType().IsValueType ? value
+                    : typeof(Extentions).GetMethod(nameof(Copy)).MakeGenericMethod(value.GetType()).Invoke(null, new object[] { value, propertiesWith }));
             }
 
             return copy;
@@ -170,7 +170,7 @@ namespace SELTEVO.MobileApps
             bool timeout = false;
             var completionSource = new TaskCompletionSource<WebResponse>();
 
-            AsyncCallback iar = result =>
+            AsyncCallback responseCallback = result =>
             {
                 try
                 {
@@ -191,7 +191,7 @@ namespace SELTEVO.MobileApps
                 }
             };
 
-            var asyncResult = request.BeginGetResponse(iar, null);
+            var asyncResult = request.BeginGetResponse(responseCallback, null);
             if (!asyncResult.IsCompleted)
             {
                 if (request.Timeout != Timeout.Infinite)
@@ -220,9 +220,9 @@ namespace SELTEVO.MobileApps
                             request.Abort();
                     };
 
-                    // A wait of -1 never times out, so this fires only when the token is
+                    // An infinite wait never times out, so this fires only when the token is
                     // cancelled; it is unregistered once the response task completes.
-                    var tokenWait = ThreadPool.RegisterWaitForSingleObject(token.WaitHandle, tokenCallback, null, -1, true);
+                    var tokenWait = ThreadPool.RegisterWaitForSingleObject(token.WaitHandle, tokenCallback, null, Timeout.Infinite, true);
                     completionSource.Task.ContinueWith(_ => tokenWait.Unregister(null));
                 }
             }

@@ -94,10 +94,10 @@ namespace SELTEVO.MobileApps
         /// </summary>
         public static bool IsLastPage()
         {
-            var naig = Application.Current.MainPage.Navigation;
-            int m = naig.NavigationStack.Count();
-            int m2 = naig.ModalStack.Count();
-            return m == 1 && m2 == 0;
+            var navigation = Application.Current.MainPage.Navigation;
+            int pageCount = navigation.NavigationStack.Count();
+            int modalCount = navigation.ModalStack.Count();
+            return pageCount == 1 && modalCount == 0;
 
         }
         public static void Quit() => Application.Current.GetService<NatinveFunctions>().CloseApp();
@@ -332,9 +332,9 @@ namespace SELTEVO.MobileApps
         public static void Remove(Page page) => Application.Current.MainPage.Navigation.RemovePage(page);
         public static async Task DirectoryView(string path)
         {
-            var viewMode = new DirectoryViewModel();
-            viewMode.Load(path);
-            await ToPage(new DirectoryView() { BindingContext = viewMode, }, true);
+            var viewModel = new DirectoryViewModel();
+            viewModel.Load(path);
+            await ToPage(new DirectoryView() { BindingContext = viewModel, }, true);
         }
         public static INavigation CurrentNavigation()
         {

@@ -29,7 +29,7 @@ namespace SELTEVO.MobileApps.Components
         /// Bindable property for <see cref="FontSize"/>.
         /// </summary>
         public static readonly BindableProperty FontSizeProperty =
-            BindableProperty.Create("FontSize", typeof(double), typeof(CustomSwitch),  (double)Device.GetNamedSize(NamedSize.Medium, typeof(Button)));
+            BindableProperty.Create("FontSize", typeof(double), typeof(CustomSwitch),  Device.GetNamedSize(NamedSize.Medium, typeof(Button)));
 
         /// <summary>
         /// Bindable property for <see cref="FontAttributes"/>.

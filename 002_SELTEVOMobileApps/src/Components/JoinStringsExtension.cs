@@ -68,7 +68,7 @@ namespace SELTEVO.MobileApps.Components
         /// </summary>
         object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider)
         {
-            return ((IMarkupExtension<string>)this).ProvideValue(serviceProvider);
+            return ProvideValue(serviceProvider);
         }
     }
 }

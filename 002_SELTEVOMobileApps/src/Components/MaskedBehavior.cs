@@ -35,11 +35,11 @@ namespace SELTEVO.MobileApps.Components
             var input = entry.Text.Where(c => c == UnMaskedCharacter || Mask.IndexOf(c) < 0).ToArray();
             var text = new StringBuilder();
             int next = 0;
-            foreach (var m in Mask)
+            foreach (var maskChar in Mask)
             {
                 if (next == input.Length)
                     break;
-                text.Append(m == UnMaskedCharacter ? input[next++] : m);
+                text.Append(maskChar == UnMaskedCharacter ? input[next++] : maskChar);
             }
 
             if (text.ToString() != entry.Text)

@@ -64,7 +64,6 @@ namespace SELTEVO.MobileApps.Components
                                 propertyChanged: (obj, oldValue, newValue) =>
                                 {
                                     var that = (NumericKeyboard)obj;
-                                    var oldStr = (string)oldValue;
                                     var newStr = (string)newValue;
 
                                     // A null, empty or whitespace-only value clears every slot.
@@ -214,10 +213,10 @@ namespace SELTEVO.MobileApps.Components
             try
             {
                 // On an empty code FirstEmptyIndex is 0, so this is -1 and nothing is cleared.
-                int firstEmptyIndex = FirstEmptyIndex - 1;
+                int lastFilledIndex = FirstEmptyIndex - 1;
 
-                if (firstEmptyIndex >= 0)
-                    Points[firstEmptyIndex].Symbol = null;
+                if (lastFilledIndex >= 0)
+                    Points[lastFilledIndex].Symbol = null;
             }
             finally
             {
@@ -277,9 +276,9 @@ namespace SELTEVO.MobileApps.Components
             // One slot view model per allowed digit.
             for (int i = 0; i < Limit; i++)
             {
-                var view = new NumericKeyboardCharViewModel();
-                Points.Add(view);
-                view.Symbol = null;
+                var point = new NumericKeyboardCharViewModel();
+                Points.Add(point);
+                point.Symbol = null;
             }
         }
 
@@ -321,7 +320,6 @@ namespace SELTEVO.MobileApps.Components
         private async void FingerprintCommand(object sender, EventArgs e)
         {
             cancellationTokenSource = new System.Threading.CancellationTokenSource();
-            var ct = cancellationTokenSource.Token;
             var callbacks = new FingerprintManagerCallbacks();
             // Set by the Cancel button so the failure handler shows no error message after a user
             // cancel.
@@ -343,8 +341,7 @@ namespace SELTEVO.MobileApps.Components
                 // The stored PIN is assigned through the Text setter, so it is truncated to Limit
                 // and mirrored into Points.
                 var wasFilled = Filled;
-                var p = await userSettings.PinCode.Get();
-                Text = p;
+                Text = await userSettings.PinCode.Get();
                 // The setter has run OnEndInput when the PIN filled a code that was not full;
                 // otherwise it runs here, with a null command parameter.
                 if (wasFilled || !Filled)

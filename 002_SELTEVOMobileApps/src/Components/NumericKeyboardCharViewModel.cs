@@ -3,8 +3,7 @@ using SELTEVO.MobileApps.ViewModels;
 namespace SELTEVO.MobileApps.Components
 {
     /// <summary>
-    /// Blank or null symbols cast to enum value 0, others to 1; reordering the enum members changes
-    /// what IsFilled reports.
+    /// Blank or null symbols make the slot empty, others busy; IsFilled reports busy.
     /// </summary>
     public class NumericKeyboardCharViewModel : BaseViewModel
     {
@@ -18,7 +17,7 @@ namespace SELTEVO.MobileApps.Components
             {
                 SetProperty(ref symbol, value);
 
-                State = (NumericKeyboardCharState)(string.IsNullOrWhiteSpace(value) ? 0 : 1);
+                State = string.IsNullOrWhiteSpace(value) ? NumericKeyboardCharState.empty : NumericKeyboardCharState.busy;
             }
         }
 

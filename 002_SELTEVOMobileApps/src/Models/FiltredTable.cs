@@ -34,13 +34,11 @@ namespace SELTEVO.MobileApps.Models
         public IEnumerable<IRow> GetRows()
         {
             // Header row comes first, so data rows start at index 1.
-            var first = filtredColumns.Select(c => new TextCell(c.Title));
-            yield return new CommonTableRow(first);
+            yield return new CommonTableRow(filtredColumns.Select(c => new TextCell(c.Title)));
             foreach (var item in sourse)
             {
                 // A null selector result becomes a cell with null text rather than failing.
-                var second = filtredColumns.Select((c, i) => new TextCell(c.Selector(item, i)?.ToString()));
-                yield return new CommonTableRow(second);
+                yield return new CommonTableRow(filtredColumns.Select((c, i) => new TextCell(c.Selector(item, i)?.ToString())));
             }
         }
         public FiltredTable(IEnumerable<TSourse> sourse,

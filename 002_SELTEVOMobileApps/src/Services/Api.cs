@@ -209,28 +209,28 @@ namespace SELTEVO.MobileApps.Services
 		/// Uses the same personalAccount endpoint as DetachAccount but builds the request itself;
 		/// deleteAll is passed to the server in the body.
 		/// </summary>
-		internal Task<DeleteLinkedAccountResult> DeleteLinkedAccount(CancellationToken token, int occId, bool deleteAll)
+		internal Task<DeleteLinkedAccountResult> DeleteLinkedAccount(CancellationToken cancellationToken, int occId, bool deleteAll)
 		{
 			var reqest = new PersonalAccountReqest()
 			{
 				OccId = occId,
 				DeleteAll = deleteAll
 			};
-			return Delete<PersonalAccountReqest, DeleteLinkedAccountResult>(token, "api/v1/personalAccount", reqest);
+			return Delete<PersonalAccountReqest, DeleteLinkedAccountResult>(cancellationToken, "api/v1/personalAccount", reqest);
 		}
 
 		/// <summary>
 		/// Posts to the same endpoint as LinkAccount, with only the account id and the code filled
 		/// in.
 		/// </summary>
-		internal Task<string> AppendLinkedAccount(CancellationToken token, int occId, int code)
+		internal Task<string> AppendLinkedAccount(CancellationToken cancellationToken, int occId, int code)
 		{
 			var reqest = new PersonalAccountReqest()
 			{
 				OccId = occId,
 				Code = code
 			};
-			return Post<PersonalAccountReqest, string>(token, "api/v1/personalAccount", reqest);
+			return Post<PersonalAccountReqest, string>(cancellationToken, "api/v1/personalAccount", reqest);
 		}
 
 		public async Task<IEnumerable<WasMeterValueSendToday>> WasMeterValueSendToday(CancellationToken cancellationToken, int occId)

@@ -11,24 +11,24 @@ namespace SELTEVO.MobileApps.Services
     {
 
         /// <summary>
-        /// Despite its name, this checks the camera permission, not storage.
+        /// Checks the camera permission.
         /// </summary>
-        public static Task<PermissionStatus> PermissionsStorageWrite => Permissions.CheckStatusAsync<Permissions.Camera>();
+        public static Task<PermissionStatus> PermissionsCamera => Permissions.CheckStatusAsync<Permissions.Camera>();
 
         /// <summary>
         /// Asks at most once, then reads the status again, so a denied request returns false.
         /// </summary>
         public static async Task<bool> TakePermissions()
         {
-            if (await PermissionsStorageWrite != PermissionStatus.Granted)
+            if (await PermissionsCamera != PermissionStatus.Granted)
                 await Permissions.RequestAsync<Permissions.Camera>();
-            return await PermissionsStorageWrite == PermissionStatus.Granted;
+            return await PermissionsCamera == PermissionStatus.Granted;
         }
 
         /// <summary>
         /// Picks an existing photo from the gallery; returns null when the user cancels.
         /// </summary>
-        public static async Task<AttachedFile> TakePhoto()
+        public static async Task<AttachedFile> PickPhoto()
         {
             var photo = await MediaPicker.PickPhotoAsync();
             if (photo == null) return null;
@@ -76,9 +76,8 @@ namespace SELTEVO.MobileApps.Services
                 }
                 return null;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var g = ex.Message;
                 return null;
             }
         }

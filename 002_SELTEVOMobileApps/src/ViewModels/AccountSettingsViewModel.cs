@@ -108,7 +108,7 @@ namespace SELTEVO.MobileApps.ViewModels
         {
             get
             {
-                async Task Sett()
+                async Task SetUsePaumentMethod()
                 {
                     var setingsViewModel = new UseRecurentPaymentsViewModel(api);
 
@@ -120,7 +120,7 @@ namespace SELTEVO.MobileApps.ViewModels
                     await setingsViewModel.Load();
                 }
 
-                return setUsePaument ?? (setUsePaument = new Command(async () => await Sett()));
+                return setUsePaument ?? (setUsePaument = new Command(async () => await SetUsePaumentMethod()));
             }
         }
 

@@ -41,7 +41,7 @@ namespace SELTEVO.MobileApps.ViewModels
 
             // The command parameter must be the AttachedFile to remove. Any other type makes the
             // cast throw.
-            deleteFile = new Command(new Action<object>((file) => Files.Remove((AttachedFile)file)));
+            deleteFile = new Command((file) => Files.Remove((AttachedFile)file));
 
             addImage = new Command(async () =>
             {
@@ -62,7 +62,7 @@ namespace SELTEVO.MobileApps.ViewModels
 
             openFile = new Command(async () =>
             {
-                var newFile = await CameraMeneger.TakePhoto();
+                var newFile = await CameraMeneger.PickPhoto();
 
                 if (newFile is not null)
                     Files.Add(newFile);

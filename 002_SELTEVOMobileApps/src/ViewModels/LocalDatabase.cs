@@ -16,7 +16,7 @@ namespace SELTEVO.MobileApps.ViewModels
         static SQLiteAsyncConnection Database;
         public LocalDatabase()
         {
-            Database = new SQLiteAsyncConnection(Constants.DatabasePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create | SQLiteOpenFlags.SharedCache);
+            Database = new SQLiteAsyncConnection(Constants.DatabasePath, Constants.Flags);
             // Blocks until the table exists, so later queries never run before it is created.
             var _ = Database.CreateTableAsync<PushNotificationMessage>().Result;
         }

@@ -19,13 +19,13 @@ namespace SELTEVO.MobileApps.ViewModels
         private readonly LoginService loginService;
         private readonly Api api;
         private readonly AccountService accountService;
-        private readonly StartingAction staticAction;
+        private readonly StartingAction startingAction;
         private readonly UserSettings userSettings;
         private AppealsViewModel appealsViewModel;
         private ICommand showPushNotifications;
         public ICommand exit;
 
-        public MainPageViewModel(LoginService loginService, Api api, AccountService accountService, StartingAction staticAction, UserSettings userSettings)
+        public MainPageViewModel(LoginService loginService, Api api, AccountService accountService, StartingAction startingAction, UserSettings userSettings)
         {
             // Load is passed as the refresh callback, so the receipts view can reload the whole
             // main page.
@@ -35,7 +35,7 @@ namespace SELTEVO.MobileApps.ViewModels
             this.loginService = loginService;
             this.api = api;
             this.accountService = accountService;
-            this.staticAction = staticAction;
+            this.startingAction = startingAction;
             this.userSettings = userSettings;
             NewMessageCount = userSettings.NewMessageCount.Get();
             // Keeps the badge in step with the stored count as it changes.
@@ -77,7 +77,7 @@ namespace SELTEVO.MobileApps.ViewModels
 
         public ICommand ShowPushNotifications => showPushNotifications ??= new Command(async () =>
         {
-            var hubSettings = Xamarin.Forms.Application.Current.GetService<PushNotificationsHubFuctory>();
+            var hubFuctory = Xamarin.Forms.Application.Current.GetService<PushNotificationsHubFuctory>();
             var viewModel = Xamarin.Forms.Application.Current.GetService<PushNotificationsViewModel>();
             await Navigator.ToPage(new PushNotificationsView() { BindingContext = viewModel }, true);
             // The stored count is read before it is reset, so the page knows how many messages are
@@ -117,16 +117,16 @@ namespace SELTEVO.MobileApps.ViewModels
         {
             // Both tasks share one token source, so cancelling it stops the data load and the
             // push-id upload together.
-            var tokenStorage = new CancellationTokenSource();
+            var tokenSource = new CancellationTokenSource();
             await Task.WhenAll(
-                LoadingAction<string>(tokenStorage, async (token) =>
+                LoadingAction<string>(tokenSource, async (token) =>
                 {
                     SetState(States.Loading);
                     await loginService.LoadData(token);
                     // AppealsViewModel can only be built after LoadData, because it uses the
                     // loaded accounts.
                     AppealsViewModel = new AppealsViewModel(accountService.PersonalAccountsViewModel, api, userSettings);
-                    await ReceiptAndPayViewModel.Load(accountService.PersonalAccountsViewModel.Accounts, loginService, staticAction);
+                    await ReceiptAndPayViewModel.Load(accountService.PersonalAccountsViewModel.Accounts, loginService, startingAction);
                     SetState(States.Normal);
                     return null;
                 }), Task.Run(async () =>
@@ -138,7 +138,7 @@ namespace SELTEVO.MobileApps.ViewModels
                         // next Load.
                         if (userSettings.PushDiviceIdChenged.Get() is true)
                         {
-                            if (await api.SetPushDiviceId(tokenStorage.Token, userSettings.PushDiviceId.Get()))
+                            if (await api.SetPushDiviceId(tokenSource.Token, userSettings.PushDiviceId.Get()))
                                 userSettings.PushDiviceIdChenged.Set(false);
                         }
                     }

@@ -38,9 +38,9 @@ namespace SELTEVO.MobileApps.ViewModels
         {
             State = States.Loading;
             FirstDay = firstDay;
-            var y = firstDay.Year;
-            var m = firstDay.Month;
-            LastDay = new DateTime(y, m, DateTime.DaysInMonth(y, m));
+            var year = firstDay.Year;
+            var month = firstDay.Month;
+            LastDay = new DateTime(year, month, DateTime.DaysInMonth(year, month));
             this.onSelectDay = onSelectDay;
         }
 
@@ -52,8 +52,7 @@ namespace SELTEVO.MobileApps.ViewModels
             }
             for (int i = 1; i <= DayCount; i++)
             {
-                var d = new DateTime(YearNumber, MonthNumber, i);
-                yield return new DayViewModel(d, onSelectDay);
+                yield return new DayViewModel(new DateTime(YearNumber, MonthNumber, i), onSelectDay);
             }
             for (int i = 0; i < EndOffset; i++)
             {

@@ -38,16 +38,16 @@ namespace SELTEVO.MobileApps.ViewModels
 
             // The two strings are joined as they stand, so descriptionUrl must carry its own
             // leading separator if baseUrl has no trailing one.
-            var baseUri = baseUrl + descriptionUrl;
+            var uri = baseUrl + descriptionUrl;
 
             try
             {
-                var r = await client.GetAsync(baseUri);
-                if (!r.IsSuccessStatusCode)
+                var response = await client.GetAsync(uri);
+                if (!response.IsSuccessStatusCode)
                     State = States.LoadError;
                 else
                 {
-                    var json = await r.Content.ReadAsStringAsync();
+                    var json = await response.Content.ReadAsStringAsync();
                     var result = JsonConvert.DeserializeObject<paragraph>(json);
                     // baseUrl is passed down so every nested paragraph can build its image addresses
                     // from it.

@@ -87,7 +87,7 @@ namespace SELTEVO.MobileApps.ViewModels
         /// </summary>
         public ParagrathViewModel[] chaild => paragraph?.chaild?.Select(p => new ParagrathViewModel(baseUrl, p)).ToArray();
 
-        ParagrathViewModel chb(paragraph p)
+        ParagrathViewModel CreateChildViewModel(paragraph p)
         {
             return new ParagrathViewModel(baseUrl, p);
         }

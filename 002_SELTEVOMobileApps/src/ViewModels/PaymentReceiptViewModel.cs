@@ -156,8 +156,8 @@ namespace SELTEVO.MobileApps.ViewModels
                 }
                 // A new collection of new item view models is built on every read, so bindings get
                 // fresh objects each time.
-                var devices = model.Detals.Select(d=>new PaymentReceiptDetalsViewModel(d, FinName)).ToArray();
-                return new ObservableCollection<PaymentReceiptDetalsViewModel>(devices);
+                var detals = model.Detals.Select(d=>new PaymentReceiptDetalsViewModel(d, FinName)).ToArray();
+                return new ObservableCollection<PaymentReceiptDetalsViewModel>(detals);
             }
         }
 

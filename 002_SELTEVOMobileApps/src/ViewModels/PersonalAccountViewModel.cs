@@ -95,9 +95,9 @@ namespace SELTEVO.MobileApps.ViewModels
                 // Every subscriber is called with this as sender; the returned tasks are combined
                 // but not awaited, so the setter returns before handlers finish and their failures
                 // are not observed here.
-                var task= OnAccountsChange?.GetInvocationList()?.Select(invocation => ((Func<object, EventArgs, Task>)invocation)(this, EventArgs.Empty));
-                if(task != null)
-                    Task.WhenAll(task);
+                var tasks= OnAccountsChange?.GetInvocationList()?.Select(invocation => ((Func<object, EventArgs, Task>)invocation)(this, EventArgs.Empty));
+                if(tasks != null)
+                    Task.WhenAll(tasks);
             }
         }
 

@@ -70,11 +70,11 @@ namespace SELTEVO.MobileApps.ViewModels
 
         public bool IsnFirst { get; private set; }
 
-        public SelectPaymentReceiptDetalsViewModel(PaymentReceiptDetals model, string finName, Action<SelectPaymentReceiptDetalsViewModel, bool> onSelect, bool isFirst) : base(model, finName)
+        public SelectPaymentReceiptDetalsViewModel(PaymentReceiptDetals model, string finName, Action<SelectPaymentReceiptDetalsViewModel, bool> onSelect, bool isNotFirst) : base(model, finName)
         {
             this.onSelect = onSelect;
 
-            IsnFirst = isFirst;
+            IsnFirst = isNotFirst;
 
             if (model.Detals != null)
             {

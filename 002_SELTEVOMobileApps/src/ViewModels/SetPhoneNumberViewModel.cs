@@ -56,12 +56,12 @@ namespace SELTEVO.MobileApps.ViewModels
             await LoadingAction(
                 new System.Threading.CancellationTokenSource(),
                 async (token) => { return await api.GetPhoneNumber(token); },
-                async (number) =>
+                async (info) =>
                 {
                     // Setting PhoneNumber also raises PhoneNumberWasSet, so the delete and set
                     // views switch over after each reload.
-                    PhoneNumber = number.PhoneNumber;
-                    CanChengePhoneNumberToday = number.CanChengePhoneNumberToday;
+                    PhoneNumber = info.PhoneNumber;
+                    CanChengePhoneNumberToday = info.CanChengePhoneNumberToday;
 
                 });
         }

@@ -267,10 +267,9 @@ namespace SELTEVO.MobileApps.Views
             // Files is rendered as a bindable layout rather than a list view, so every
             // attachment row is created at once and scrolls with the rest of the page.
             filesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Files");
-            var filesTemplate = CreateFileTemplate();
             // The template must be set before the layout is added so that rows built for
             // existing items use the row template.
-            BindableLayout.SetItemTemplate(filesLayout, filesTemplate);
+            BindableLayout.SetItemTemplate(filesLayout, CreateFileTemplate());
             attachmentsLayout.Children.Add(filesLayout);
 
             var actionsLayout = new FlexLayout

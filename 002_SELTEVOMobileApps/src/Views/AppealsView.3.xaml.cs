@@ -53,7 +53,7 @@ namespace SELTEVO.MobileApps.Views
                 nameLabel.SetBinding(Label.TextProperty, "Name");
                 // Column 0 is fixed at 40 for the button; column 1 takes the remaining width for
                 // the file name.
-                var result = new Grid()
+                return new Grid()
                 {
                     ColumnDefinitions =
                 {
@@ -66,7 +66,6 @@ namespace SELTEVO.MobileApps.Views
                     { nameLabel, 1, 0 }
                 }
                 };
-                return result;
             });
         }
     }

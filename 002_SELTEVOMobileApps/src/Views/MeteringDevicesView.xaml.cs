@@ -15,11 +15,9 @@ namespace SELTEVO.MobileApps.Views
             // Accounts come from the shared AccountService instead of being loaded by this page.
             var accounts = Application.Current.GetService<AccountService>().PersonalAccountsViewModel.Accounts;
 
-            var viewModel = new MeteringDevicesViewModel(accounts);
-
             // Picker and carousel both bind CurrentAccount, so picking or swiping keeps them on
             // one account.
-            this.BindingContext = viewModel;
+            this.BindingContext = new MeteringDevicesViewModel(accounts);
         }
     }
 }

@@ -60,13 +60,11 @@ namespace SELTEVO.MobileApps.Views
             itemsLayout.Style = (Style)GetResource("ButtonList");
             itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Items");
             // Each month row is a button built by CreatePaymentGroupButton.
-            var itemTemplate = new DataTemplate(CreatePaymentGroupButton);
-            BindableLayout.SetItemTemplate(itemsLayout, itemTemplate);
+            BindableLayout.SetItemTemplate(itemsLayout, new DataTemplate(CreatePaymentGroupButton));
 
             scrollView.Content = itemsLayout;
-            var contentView = new ContentView { Content = scrollView };
 
-            yearButton.PageContent = contentView;
+            yearButton.PageContent = new ContentView { Content = scrollView };
 
             return yearButton;
         }

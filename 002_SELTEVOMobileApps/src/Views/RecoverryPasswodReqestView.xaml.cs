@@ -16,11 +16,9 @@ namespace SELTEVO.MobileApps.Views
             var api = Application.Current.GetService<Api>();
             var userSettings = Application.Current.GetService<UserSettings>();
 
-            var model = new RecoverryPasswodViewModel(api, userSettings);
-
             // Assigned after InitializeComponent so the compiled Email and Next bindings in the
             // XAML resolve against this model.
-            BindingContext = model;
+            BindingContext = new RecoverryPasswodViewModel(api, userSettings);
         }
     }
 }

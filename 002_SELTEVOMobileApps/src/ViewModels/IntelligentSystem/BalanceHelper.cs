@@ -38,10 +38,10 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
 		/// <summary>
 		/// Depth-first pre-order flattening: a parent is always yielded before its descendants.
 		/// </summary>
-		public IEnumerable<BalanceGroup> GetEnumerator()
+		public IEnumerable<BalanceGroup> Flatten()
 		{
 			yield return this;
-			foreach (var b in Chailds.SelectMany(c => c.GetEnumerator()))
+			foreach (var b in Chailds.SelectMany(c => c.Flatten()))
 				yield return b;
 
 		}

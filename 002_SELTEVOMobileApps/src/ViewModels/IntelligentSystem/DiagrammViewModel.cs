@@ -40,18 +40,18 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
         /// Maps the known phase codes to names; the line-to-line suffix is added only when there is
         /// more than one phase. A null or unknown code falls back to the phase-sum heading.
         /// </summary>
-        private string GetPhazeName(bool isSinglePhaze, int? index)
+        private string GetPhazeName(bool isMultiPhaze, int? phazeCode)
         {
-            if(index.HasValue)
+            if(phazeCode.HasValue)
             {
-                switch (index.Value)
+                switch (phazeCode.Value)
                 {
                     case -1194:
-                        return $"Фаза А" + (isSinglePhaze ? " (АВ)" : "");
+                        return $"Фаза А" + (isMultiPhaze ? " (АВ)" : "");
                     case -1196:
-                        return "Фаза B" + (isSinglePhaze ? " (BC)" : "");
+                        return "Фаза B" + (isMultiPhaze ? " (BC)" : "");
                     case -1198:
-                        return "Фаза C" + (isSinglePhaze ? " (CA)" : "");
+                        return "Фаза C" + (isMultiPhaze ? " (CA)" : "");
                 }
             }
             return "Сумма фаз";
@@ -74,7 +74,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
 
             // Indicators are sorted by orderPosition, and each phase maps to the first matching
             // value, or null when the indicator has no value for that phase.
-            var indicat = (from iinn in vectorDiagram.indicators orderby iinn.orderPosition select iinn).ToDictionary(
+            var indicators = (from indicator in vectorDiagram.indicators orderby indicator.orderPosition select indicator).ToDictionary(
                 indicator => indicator,
                 indicator => phazes.ToDictionary(phaze => Array.IndexOf(phazes, phaze),
                     phaze => data.FirstOrDefault(d => d.indicator == indicator.id && d.phaseInt == phaze)));
@@ -82,7 +82,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
             this.scaleSetting = scaleSetting;
             this.Rows = new List<IRow>();
             Rows.Add(new DiagrammTableRow(titleRow));
-            foreach (var indi in indicat)
+            foreach (var indi in indicators)
             {
                 var toscale = indi.Key.scaleable ?? false;
 

@@ -47,10 +47,10 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
 				// A series lacking this timestamp yields null in its cell, so columns stay
 				// aligned; e.g. two series at 00:00 and 00:30 with the second lacking 00:30 give
 				// row [00:30, v, null].
-				var v = sourse.values
+				var values = sourse.values
 					.Select(p => p.values.FirstOrDefault(i => i.valueDt == date)?.value.ToScale(scaleSetting)).ToList();
-				v.Insert(0, date);
-				yield return new HelperColumns(v);
+				values.Insert(0, date);
+				yield return new HelperColumns(values);
 			}
 		}
 		public IEnumerable<ItemsGroup> ToGroups(ScaleSetting scaleSetting)

@@ -64,7 +64,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
 			var rows = helper.Rows(scaleSetting).ToArray();
 			// Cell 0 holds the DateTime inserted by Rows; the other cells are passed through
 			// ToScale again when shown.
-			var _ = helper.ColumnsTitles(scaleSetting).Select((c, i) => new FiltredColumn<HelperColumns>(c, (o, rowIndex) =>
+			var columns = helper.ColumnsTitles(scaleSetting).Select((c, i) => new FiltredColumn<HelperColumns>(c, (o, rowIndex) =>
 			  {
 				  var v = o.Values[i];
 				  if (i == 0)
@@ -73,7 +73,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
 			  })).ToArray();
 			// Groups and the table both come from the same helper, so they show the same rows.
 			Groups = helper.ToGroups(scaleSetting).ToArray();
-			ElectricityConsumption = new FiltredTable<HelperColumns>(rows, _);
+			ElectricityConsumption = new FiltredTable<HelperColumns>(rows, columns);
 		});
 
 	}

@@ -140,13 +140,12 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
                 var profileParametrs = await client.GetMeterPointprofileParametrs(token);
                 paramertDescription = profileParametrs.ToArray();
                 var flowDirections = await client.GetFlowDirections(token);
-                var flowDirection = flowDirections;
                 // Meter points with no parentId are treated as buildings; each gets the points
                 // whose parentId equals its id. A point whose parent is absent from the list is
                 // shown under no building.
                 Bildings = mp
                     .Where(m => !m.parentId.HasValue)
-                    .Select(b => new BildingViewModel(client, api, scaleSetting, paramertDescription, flowDirection, 
+                    .Select(b => new BildingViewModel(client, api, scaleSetting, paramertDescription, flowDirections, 
                         b, mp.Where(p => p.parentId.HasValue && p.parentId.Value == b.id).ToArray()))
                     .ToArray(); 
                 // FirstOrDefault leaves SelectBilding null when there are no buildings, and

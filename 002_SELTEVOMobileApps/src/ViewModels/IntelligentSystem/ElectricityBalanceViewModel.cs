@@ -76,16 +76,16 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
                 {
                     // Each root balance response starts a group tree; only nodes for this meter
                     // point's id are kept, from whichever tree they appear in.
-                    var m = new BalanceHelper(balanceResponses
+                    var helper = new BalanceHelper(balanceResponses
                         .Where(b => !b.meterPointInfo.parentId.HasValue)
                         .Select(b => new BalanceGroup(0, b, balanceResponses))
-                        .SelectMany(r => r.GetEnumerator().Where(g => g.Current.meterPointInfo.id == metterPoint.id)), flowDirection);
+                        .SelectMany(r => r.Flatten().Where(g => g.Current.meterPointInfo.id == metterPoint.id)), flowDirection);
 
-                    var result = m.Rows(scaleSetting).ToArray();
+                    var result = helper.Rows(scaleSetting).ToArray();
 
                     // Column i reads Values[i] of a row, so the titles and the row values must
                     // come in the same order.
-                    var columns = m.ColumnsTitles(scaleSetting)
+                    var columns = helper.ColumnsTitles(scaleSetting)
                         .Select((c, i) => new FiltredColumn<HelperColumns>(c, (o, rowIndex) => o.Values[i]))
                         .ToArray();
 

@@ -31,11 +31,11 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
         private ICommand load;
         public ICommand Load => load;
 
-        public MaximumPowerViewModel(AbonentClientApi client, MetterPoint metterPoints, ScaleSetting scaleSetting)
+        public MaximumPowerViewModel(AbonentClientApi client, MetterPoint metterPoint, ScaleSetting scaleSetting)
         {
             // The API takes an array of ids, so the single point is wrapped in a one-element
             // array.
-            this.metterPoints = new[] { metterPoints };
+            this.metterPoints = new[] { metterPoint };
             this.client = client;
             this.scaleSetting = scaleSetting;
 

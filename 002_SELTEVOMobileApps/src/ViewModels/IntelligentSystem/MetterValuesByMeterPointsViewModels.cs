@@ -50,12 +50,12 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
                async (ct) => await client.GetMeterpointEnergy(ct, From, To, metterPoint.id),
                async (objs) =>
                {
-                   var metters = new MetterValuesHelper(objs);
-                   var rows = metters.Rows(scaleSetting).ToArray();
+                   var helper = new MetterValuesHelper(objs);
+                   var rows = helper.Rows(scaleSetting).ToArray();
 
                    // Column index i matches the position in HelperColumns.Values, because the
                    // helper inserts the row caption at index 0 in both lists.
-                   var columns = metters.ColumnsTitles(scaleSetting)
+                   var columns = helper.ColumnsTitles(scaleSetting)
                         .Select((c, i) => new FiltredColumn<HelperColumns>(c, (o, rowIndex) => 
                         {
                             var value = o.Values[i];

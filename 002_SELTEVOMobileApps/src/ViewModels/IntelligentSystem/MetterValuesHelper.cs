@@ -57,8 +57,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
                     // lookup lists.
                     var tarif = sourse.tariffZones.First(t => t.id == tariffZoneId);
                     var period = sourse.periods.First(t => t.id == periodId);
-                    var column1 = $"{tarif.caption}, {period.caption}";
-                    values.Insert(0, column1);
+                    values.Insert(0, $"{tarif.caption}, {period.caption}");
 
 
                     yield return new HelperColumns(values);

@@ -38,11 +38,11 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
             await LoadingAction(
                 new CancellationTokenSource(),
                 async (ct) => await client.GetReports(ct),
-                async (sescritions) =>
+                async (descritions) =>
                 {
                     // The sequence is deferred, so new ReportViewModel instances are built every
                     // time it is enumerated.
-                    ReportDescritions = sescritions.Select(d => new ReportViewModel(client, d, metterPoint));
+                    ReportDescritions = descritions.Select(d => new ReportViewModel(client, d, metterPoint));
                 });
         }
     }

@@ -78,7 +78,7 @@ namespace SELTEVO.MobileApps.ViewModels.IntelligentSystem
         ICommand addImage;
         public ICommand AddImage => addImage ?? (addImage = new Command(async () =>
         {
-            var image = await CameraMeneger.TakePhoto();
+            var image = await CameraMeneger.PickPhoto();
 
             // Each image gets the collection's Remove method, so it can delete itself from the
             // list.

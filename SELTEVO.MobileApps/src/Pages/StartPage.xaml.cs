@@ -53,9 +53,8 @@ namespace SELTEVO.MobileApps.Pages
                     Navigator.LoginPage(LoginStates.DefaultLoginPage);
                 }
             }
-            catch (Exception exp)
+            catch (Exception)
             {
-                _ = exp;
                 // Any failure in the lookups or navigation leaves quitting as the only offered
                 // action.
                 await Navigator.MessagePage("Ошибка", "Ошибка соединения с сервером. Пожалуйста попытайтесь позже.", buttons);

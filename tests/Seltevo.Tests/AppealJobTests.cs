@@ -24,11 +24,13 @@ public class AppealJobTests
         app.TypeInto("Контактный телефон", "9001234567");
         app.TypeInto("Тема", "Счетчик");
         app.TypeInto("Текст", "Прошу проверить счетчик.");
-        foreach (var (file, button) in new[] { (png, "Фотографию"), (png, "Изображение"), (pdf, "PDF документ") })
+        foreach (var (file, button) in new[] { (png, "Изображение"), (pdf, "PDF документ"), (png, "Фотографию") })
         {
             app.Do("pick " + file);
             app.TapText(button);
         }
+        // The camera's shot is copied into app data on a worker thread before it is listed.
+        app.Do("wait");
         var screen = app.TapImage("delete.png");
         Assert.Equal(2, screen.Split("delete.png").Length - 1);
         Assert.Contains("Обращение №1 принято.", app.TapText("Отправить"));
@@ -38,7 +40,7 @@ public class AppealJobTests
             var appeal = app.Server.Store.Appeals.Single().Reqest;
             Assert.Equal((100201, "Иванов", "Иван", "9001234567", "Счетчик", "Прошу проверить счетчик."),
                 (appeal.OccId, appeal.Surname, appeal.Name, appeal.PfoneNumber, appeal.Theme, appeal.Text));
-            Assert.Equal(new[] { File.ReadAllBytes(png), File.ReadAllBytes(pdf) }, appeal.Files.Select(f => f.Data));
+            Assert.Equal(new[] { File.ReadAllBytes(pdf), File.ReadAllBytes(png) }, appeal.Files.Select(f => f.Data));
         }
         Directory.Delete(folder, true);
     }
